@@ -1,6 +1,5 @@
 using System;
 using RalviLin.Mobile;
-using RalviLin.Mobile.DataTypes;
 
 namespace RalviLin.Share
 {

@@ -144,6 +144,15 @@ namespace Fenradex
 			// aapt resource value: 0x7f020025
 			public const int utr = 2130837541;
 			
+			// aapt resource value: 0x7f020026
+			public const int bottombackground = 2130837542;
+			
+			// aapt resource value: 0x7f020027
+			public const int home_screen = 2130837543;
+			
+			// aapt resource value: 0x7f020028
+			public const int everyscreen = 2130837544;
+			
 			static Drawable()
 			{
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();

@@ -50,7 +50,7 @@ namespace Fenradex
 			
 			// The caller passes roomID as a string extra. It is a zero-based room index, 0 to 7
 			// (see ShowRoom).
-			roomID = Intent.GetStringExtra("roomID").GetInteger();
+			roomID = Utils.GetInteger(Intent.GetStringExtra("roomID"));
 			
 			background = new RelativeLayout(this) { LayoutParameters = new RelativeLayout.LayoutParams (RelativeLayout.LayoutParams.MatchParent, RelativeLayout.LayoutParams.MatchParent)};
 			background.SetBackgroundColor(Defaults.BackColor);

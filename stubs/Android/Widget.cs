@@ -1,0 +1,443 @@
+// Stand-in for Mono.Android: Android.Widget, Android.Text and Android.Resource. The widgets keep
+// their state and raise their events as Android does; nothing is laid out or drawn.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Android.Content;
+using Android.Graphics;
+using Android.Text;
+using Android.Views;
+
+namespace Android
+{
+	public sealed class Resource
+	{
+		public sealed class Layout
+		{
+			public const int SimpleSpinnerItem = 17367048;
+			public const int SimpleSpinnerDropDownItem = 17367049;
+		}
+	}
+}
+
+namespace Android.Text
+{
+	[Flags]
+	public enum InputTypes
+	{
+		ClassText = 1,
+		ClassNumber = 2,
+		TextVariationEmailAddress = 32,
+		TextVariationPassword = 128,
+		NumberFlagDecimal = 8192,
+	}
+
+	public class TextChangedEventArgs : EventArgs
+	{
+		public TextChangedEventArgs(IEnumerable<char> text, int start, int before, int after)
+		{
+			Text = text;
+			Start = start;
+			BeforeCount = before;
+			AfterCount = after;
+		}
+
+		public IEnumerable<char> Text { get; }
+		public int Start { get; }
+		public int BeforeCount { get; }
+		public int AfterCount { get; }
+	}
+
+	public class AfterTextChangedEventArgs : EventArgs
+	{
+	}
+}
+
+namespace Android.Text.Method
+{
+	public interface ITransformationMethod
+	{
+	}
+
+	public class PasswordTransformationMethod : Java.Lang.Object, ITransformationMethod
+	{
+		public static PasswordTransformationMethod Instance { get; } = new PasswordTransformationMethod();
+	}
+}
+
+namespace Android.Widget
+{
+	public enum LayoutRules
+	{
+		LeftOf = 0,
+		RightOf = 1,
+		Above = 2,
+		Below = 3,
+		AlignBaseline = 4,
+		AlignLeft = 5,
+		AlignTop = 6,
+		AlignRight = 7,
+		AlignBottom = 8,
+		AlignParentLeft = 9,
+		AlignParentTop = 10,
+		AlignParentRight = 11,
+		AlignParentBottom = 12,
+		CenterInParent = 13,
+		CenterHorizontal = 14,
+		CenterVertical = 15,
+	}
+
+	public class TextView : View
+	{
+		string text = "";
+		internal int selection;
+		internal Color textColor;
+		internal int width, height, maxLines;
+		internal bool singleLine, cursorVisible = true;
+		internal InputTypes inputType;
+
+		public TextView(Context context) : base(context)
+		{
+		}
+
+		/// <summary>Setting the text puts the caret after it, then raises TextChanged and AfterTextChanged.</summary>
+		public string Text
+		{
+			get { return text; }
+			set {
+				int before = text.Length;
+				text = value ?? "";
+				selection = text.Length;
+				TextChanged?.Invoke(this, new TextChangedEventArgs(text, 0, before, text.Length));
+				AfterTextChanged?.Invoke(this, new AfterTextChangedEventArgs());
+			}
+		}
+
+		public event EventHandler<TextChangedEventArgs> TextChanged;
+		public event EventHandler<AfterTextChangedEventArgs> AfterTextChanged;
+
+		public float TextSize { get; set; } = 14f;
+		public Typeface Typeface { get; set; }
+		public GravityFlags Gravity { get; set; }
+		public Text.Method.ITransformationMethod TransformationMethod { get; set; }
+
+		public void SetTextColor(Color color)
+		{
+			textColor = color;
+		}
+
+		public void SetWidth(int pixels)
+		{
+			width = pixels;
+		}
+
+		public void SetHeight(int pixels)
+		{
+			height = pixels;
+		}
+
+		public void SetSingleLine(bool singleLine)
+		{
+			this.singleLine = singleLine;
+		}
+
+		public void SetMaxLines(int maxlines)
+		{
+			maxLines = maxlines;
+		}
+
+		public void SetCursorVisible(bool visible)
+		{
+			cursorVisible = visible;
+		}
+
+		public void SetRawInputType(InputTypes type)
+		{
+			inputType = type;
+		}
+	}
+
+	public class EditText : TextView
+	{
+		public EditText(Context context) : base(context)
+		{
+			Focusable = true;
+			FocusableInTouchMode = true;
+		}
+
+		public void SetSelection(int index)
+		{
+			if (index < 0 || index > Text.Length)
+				throw new ArgumentOutOfRangeException(nameof(index), "setSelection " + index + " out of bounds");
+			selection = index;
+		}
+	}
+
+	public class Button : TextView
+	{
+		public Button(Context context) : base(context)
+		{
+			Focusable = true;
+		}
+	}
+
+	public abstract class CompoundButton : Button
+	{
+		bool isChecked;
+
+		protected CompoundButton(Context context) : base(context)
+		{
+		}
+
+		public bool Checked
+		{
+			get { return isChecked; }
+			set {
+				if (isChecked == value)
+					return;
+				isChecked = value;
+				CheckedChange?.Invoke(this, new CheckedChangeEventArgs(value));
+			}
+		}
+
+		public event EventHandler<CheckedChangeEventArgs> CheckedChange;
+
+		/// <summary>A tap toggles the button, then raises Click.</summary>
+		public override bool PerformClick()
+		{
+			Checked = !Checked;
+			return base.PerformClick();
+		}
+
+		public class CheckedChangeEventArgs : EventArgs
+		{
+			public CheckedChangeEventArgs(bool isChecked)
+			{
+				IsChecked = isChecked;
+			}
+
+			public bool IsChecked { get; }
+		}
+	}
+
+	public class CheckBox : CompoundButton
+	{
+		public CheckBox(Context context) : base(context)
+		{
+		}
+	}
+
+	public class ImageView : View
+	{
+		internal int image;
+
+		public ImageView(Context context) : base(context)
+		{
+		}
+
+		public void SetImageResource(int resId)
+		{
+			image = resId;
+		}
+	}
+
+	public class RelativeLayout : ViewGroup
+	{
+		public RelativeLayout(Context context) : base(context)
+		{
+		}
+
+		public new class LayoutParams : MarginLayoutParams
+		{
+			internal readonly Dictionary<LayoutRules, int> rules = new Dictionary<LayoutRules, int>();
+
+			public LayoutParams(int w, int h) : base(w, h)
+			{
+			}
+
+			public void AddRule(LayoutRules verb)
+			{
+				rules[verb] = -1;
+			}
+
+			public void AddRule(LayoutRules verb, int subject)
+			{
+				rules[verb] = subject;
+			}
+		}
+	}
+
+	public class FrameLayout : ViewGroup
+	{
+		public FrameLayout(Context context) : base(context)
+		{
+		}
+	}
+
+	public class ScrollView : FrameLayout
+	{
+		public ScrollView(Context context) : base(context)
+		{
+		}
+	}
+
+	public interface IAdapter
+	{
+		int Count { get; }
+		Java.Lang.Object GetItem(int position);
+		long GetItemId(int position);
+		View GetView(int position, View convertView, ViewGroup parent);
+	}
+
+	public interface IListAdapter : IAdapter
+	{
+	}
+
+	public interface ISpinnerAdapter : IAdapter
+	{
+	}
+
+	public abstract class BaseAdapter : Java.Lang.Object, IListAdapter, ISpinnerAdapter
+	{
+		internal event Action Invalidated;
+
+		public abstract int Count { get; }
+		public abstract Java.Lang.Object GetItem(int position);
+		public abstract long GetItemId(int position);
+		public abstract View GetView(int position, View convertView, ViewGroup parent);
+
+		public virtual void NotifyDataSetInvalidated()
+		{
+			Invalidated?.Invoke();
+		}
+	}
+
+	public class ArrayAdapter : BaseAdapter
+	{
+		readonly Context context;
+		readonly IList objects;
+
+		public ArrayAdapter(Context context, int textViewResourceId, IList objects)
+		{
+			this.context = context;
+			this.objects = objects;
+		}
+
+		public override int Count => objects.Count;
+
+		public override Java.Lang.Object GetItem(int position)
+		{
+			return objects[position]?.ToString();
+		}
+
+		public override long GetItemId(int position)
+		{
+			return position;
+		}
+
+		public override View GetView(int position, View convertView, ViewGroup parent)
+		{
+			var view = convertView as TextView ?? new TextView(context);
+			view.Text = objects[position]?.ToString();
+			return view;
+		}
+
+		public void SetDropDownViewResource(int resource)
+		{
+		}
+	}
+
+	public abstract class AdapterView : ViewGroup
+	{
+		protected AdapterView(Context context) : base(context)
+		{
+		}
+
+		public event EventHandler<ItemClickEventArgs> ItemClick;
+
+		public bool PerformItemClick(View view, int position, long id)
+		{
+			if (ItemClick == null)
+				return false;
+			ItemClick(this, new ItemClickEventArgs(this, view, position, id));
+			return true;
+		}
+
+		public class ItemSelectedEventArgs : EventArgs
+		{
+			public ItemSelectedEventArgs(AdapterView parent, View view, int position, long id)
+			{
+				Parent = parent;
+				View = view;
+				Position = position;
+				Id = id;
+			}
+
+			public AdapterView Parent { get; }
+			public View View { get; }
+			public int Position { get; }
+			public long Id { get; }
+		}
+
+		public class ItemClickEventArgs : ItemSelectedEventArgs
+		{
+			public ItemClickEventArgs(AdapterView parent, View view, int position, long id) : base(parent, view, position, id)
+			{
+			}
+		}
+	}
+
+	public class Spinner : AdapterView
+	{
+		internal int position;
+
+		public Spinner(Context context) : base(context)
+		{
+		}
+
+		public ISpinnerAdapter Adapter { get; set; }
+		public string Prompt { get; set; }
+
+		public event EventHandler<ItemSelectedEventArgs> ItemSelected;
+
+		/// <summary>Raises ItemSelected when the position changes.</summary>
+		public void SetSelection(int position)
+		{
+			if (this.position == position)
+				return;
+			this.position = position;
+			ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, null, position, position));
+		}
+	}
+
+	/// <summary>Its rows are its children: one per adapter item, built when the adapter is set and
+	/// again when the adapter's data is invalidated.</summary>
+	public class ListView : AdapterView
+	{
+		IListAdapter adapter;
+
+		public ListView(Context context) : base(context)
+		{
+		}
+
+		public IListAdapter Adapter
+		{
+			get { return adapter; }
+			set {
+				if (adapter is BaseAdapter old)
+					old.Invalidated -= BuildRows;
+				adapter = value;
+				if (adapter is BaseAdapter added)
+					added.Invalidated += BuildRows;
+				BuildRows();
+			}
+		}
+
+		void BuildRows()
+		{
+			RemoveAllViews();
+			for (int i = 0; adapter != null && i < adapter.Count; i++)
+				AddView(adapter.GetView(i, null, this));
+		}
+	}
+}
