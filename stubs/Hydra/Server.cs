@@ -155,7 +155,7 @@ namespace HydraService
 		SqliteConnection Open(string database)
 		{
 			string file = Path.Combine(dataFolder, database + ".db");
-			bool create = !File.Exists(file);
+			bool create = !File.Exists(file) || new FileInfo(file).Length == 0;
 			var connection = new SqliteConnection("Data Source=" + file);
 			connection.Open();
 			if (create)

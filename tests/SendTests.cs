@@ -1,0 +1,138 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using AndroidHost;
+using HydraService;
+using Mono.Data.Sqlite;
+using RalviLin.Mobile;
+using RalviLin.Share;
+using Xunit;
+
+/// <summary>Sending the project: the PDF screen, the local save and the sync to the Hydra stand-in.</summary>
+public class SendTests : IDisposable
+{
+	readonly string data = Path.Combine(Path.GetTempPath(), "fenradex-tests", "hydra");
+	readonly Server server;
+	readonly string url;
+
+	public SendTests()
+	{
+		if (Directory.Exists(data))
+			Directory.Delete(data, true);
+		var probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		server = new Server(port, data);
+		server.Start();
+		url = "http://127.0.0.1:" + port + "/Hydra.asmx";
+	}
+
+	public void Dispose()
+	{
+		server.Stop();
+	}
+
+	static Entries Rows(string file, string query)
+	{
+		var rows = new Entries();
+		using (var connection = new SqliteConnection("Data Source=" + file)) {
+			connection.Open();
+			using (var command = connection.CreateCommand()) {
+				command.CommandText = query;
+				using (var reader = command.ExecuteReader())
+					while (reader.Read()) {
+						var row = rows.New();
+						for (int i = 0; i < reader.FieldCount; i++)
+							row.SetValue(reader.GetName(i), reader[i].ToString());
+					}
+			}
+		}
+		return rows;
+	}
+
+	static Entries Local(string query) => Rows(Path.Combine(Phone.Home, "fenradex_versie4.db"), query);
+
+	/// <summary>A started app whose settings hold a mail, pointed at the service stand-in.</summary>
+	Host StartWithMail()
+	{
+		Phone.StartFresh();
+		Vault.SetValue("mail", "jan@example.com");
+		Vault.Save();
+		var host = Phone.Start();
+		Vault.SetValue("url", url);
+		return host;
+	}
+
+	[Fact]
+	public void TheProjectIsSavedAndSentToTheService()
+	{
+		var host = StartWithMail();
+		foreach (string room in new[] { "Room 1", "Room 2" }) {
+			host.Tap("TextView \"" + room + "\"");
+			host.Tap("\"Select Type\"");
+			host.Tap("TextView \"AS\"");
+			host.Tap(Phone.HomeButton);
+		}
+		host.Tap("@drawable/pdf");
+		host.Run("type " + host.Number("EditText", host.Number("\"Project title \"")) + " Villa");
+		host.Run("type " + host.Number("EditText", host.Number("\"Customer name \"")) + " Mr. O'Neil");
+		Assert.Contains("Button \"Done\"", host.Run("type " + host.Number("EditText", host.Number("\"Type your remarks here \"")) + " two floors"));
+
+		Assert.Contains("[dialog] \"PDF send\"", host.Tap("Button \"Create PDF\""));
+		Assert.StartsWith("== HomeScreen ==", host.Run("ok"));
+
+		Entries project = Local("select * from projects;");
+		Assert.Equal("Villa", project.Single().GetStringValue("description"));
+		Assert.Equal("MSA014RIY2", project[0].GetStringValue("outdoormodel"));
+		Assert.Equal("Mr. O'Neil", project[0].GetStringValue("customername"));
+		for (int wait = 0; wait < 300 && Local("select * from projects where status = '01';").Count == 0; wait++)
+			Thread.Sleep(100);
+		Assert.Equal(new[] { "01", "01" }, Local("select * from projectsdetail order by roomnr;").Select(r => r.GetStringValue("status")));
+		Entries sent = Rows(Path.Combine(data, "fenradex_versie4.db"), "select * from projectsdetail order by roomnr;");
+		Assert.Equal(new[] { "1", "2" }, sent.Select(r => r.GetStringValue("roomnr")));
+		Assert.Equal("AS07RIY", sent[0].GetStringValue("indoormodel"));
+		Assert.Equal("two floors", Rows(Path.Combine(data, "fenradex_versie4.db"), "select * from projects;").Single().GetStringValue("remarks"));
+	}
+
+	[Fact]
+	public void BackKeepsTheTypedTextsForTheNextVisit()
+	{
+		var host = StartWithMail();
+		host.Tap("@drawable/pdf");
+		host.Run("type " + host.Number("EditText", host.Number("\"Customer telephone \"")) + " 0101");
+		host.Tap(Phone.HomeButton);
+
+		Assert.Equal("0101", host.Framework().CustomerTel);
+		Assert.Contains("EditText \"0101\"", host.Tap("@drawable/pdf"));
+	}
+
+	[Fact]
+	public void ARowTheServiceRefusesIsMarked02()
+	{
+		StartWithMail();
+		var local = new Entries();
+		local.RunQuerySQLite("fenradex_versie4", "insert into projectsdetail (id, roomnr, status) values ('taken', '1', '00');");
+		local.Connection.Url = url;
+		local.Connection.StartHttpService();
+		Assert.Equal("Ok", local.Connection.RunQuery("fenradex_versie4", "insert into projectsdetail (id) values ('taken');"));
+
+		Database.SyncDatabases1();
+
+		Assert.Equal("02", Local("select * from projectsdetail;").Single().GetStringValue("status"));
+	}
+
+	[Fact]
+	public void WithoutAMailThePdfButtonAsksForPersonalData()
+	{
+		var host = Phone.StartFresh();
+
+		Assert.Contains("[dialog] \"Personal data missing\"", host.Tap("@drawable/pdf"));
+		Assert.StartsWith("== HomeScreen ==", host.Run("cancel"));
+		host.Tap("@drawable/pdf");
+		Assert.StartsWith("== SettingScreen ==", host.Run("ok"));
+	}
+}
