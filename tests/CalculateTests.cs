@@ -1,6 +1,4 @@
-using System.IO;
 using System.Linq;
-using Mono.Data.Sqlite;
 using RalviLin.Mobile;
 using RalviLin.Share;
 using Xunit;
@@ -31,16 +29,7 @@ public class CalculateTests
 				sql += "INSERT INTO " + id + "_heating VALUES ('" + key + "', '8', '6', '4', '4', '1', '0', '0', '0', '0', '0', '3', '3', '1', '0', '0', '0', '0', '0');";
 			}
 		}
-		Directory.CreateDirectory(Phone.Home);
-		string file = Path.Combine(Phone.Home, "rules.db");
-		File.Delete(file);
-		using (var connection = new SqliteConnection("Data Source=" + file)) {
-			connection.Open();
-			using (var command = connection.CreateCommand()) {
-				command.CommandText = sql;
-				command.ExecuteNonQuery();
-			}
-		}
+		Phone.MakeDatabase("rules", sql);
 		Vault.SetValue("database", "rules");
 		var framework = new Framework();
 		framework.Init();

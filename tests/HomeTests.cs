@@ -1,6 +1,5 @@
 using System.IO;
 using AndroidHost;
-using Mono.Data.Sqlite;
 using RalviLin.Mobile;
 using Xunit;
 
@@ -136,16 +135,7 @@ public class HomeTests
 	[Fact]
 	public void TranslationsFallBackToEnglishThenToTheDefault()
 	{
-		string file = Path.Combine(Phone.Home, "words.db");
-		Directory.CreateDirectory(Phone.Home);
-		File.Delete(file);
-		using (var connection = new SqliteConnection("Data Source=" + file)) {
-			connection.Open();
-			using (var command = connection.CreateCommand()) {
-				command.CommandText = "CREATE TABLE translations (id, en, nl); INSERT INTO translations VALUES ('A', 'house', 'huis'), ('B', 'tree', ''), ('C', '', '');";
-				command.ExecuteNonQuery();
-			}
-		}
+		Phone.MakeDatabase("words", "CREATE TABLE translations (id, en, nl); INSERT INTO translations VALUES ('A', 'house', 'huis'), ('B', 'tree', ''), ('C', '', '');");
 		string database = Translations.Database, language = Translations.Language;
 		try {
 			Translations.Database = "words";

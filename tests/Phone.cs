@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using AndroidHost;
 using Fenradex;
+using Mono.Data.Sqlite;
 using RalviLin.Mobile;
 using RalviLin.Share;
 using Xunit;
@@ -31,6 +32,21 @@ static class Phone
 	{
 		Vault.Load();
 		return Host.Start(typeof(MyApplication).Assembly.Location);
+	}
+
+	/// <summary>Makes HOME/name.db anew from the SQL, as a caller of the library has its own database.</summary>
+	public static void MakeDatabase(string name, string sql)
+	{
+		Directory.CreateDirectory(Home);
+		string file = Path.Combine(Home, name + ".db");
+		File.Delete(file);
+		using (var connection = new SqliteConnection("Data Source=" + file)) {
+			connection.Open();
+			using (var command = connection.CreateCommand()) {
+				command.CommandText = sql;
+				command.ExecuteNonQuery();
+			}
+		}
 	}
 
 	public static Framework Framework(this Host host) => ((MyApplication)host.App).Framework;

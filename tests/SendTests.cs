@@ -1,11 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using AndroidHost;
-using HydraService;
 using Mono.Data.Sqlite;
 using RalviLin.Mobile;
 using RalviLin.Share;
@@ -14,26 +11,11 @@ using Xunit;
 /// <summary>Sending the project: the PDF screen, the local save and the sync to the Hydra stand-in.</summary>
 public class SendTests : IDisposable
 {
-	readonly string data = Path.Combine(Path.GetTempPath(), "fenradex-tests", "hydra");
-	readonly Server server;
-	readonly string url;
-
-	public SendTests()
-	{
-		if (Directory.Exists(data))
-			Directory.Delete(data, true);
-		var probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
-		server = new Server(port, data);
-		server.Start();
-		url = "http://127.0.0.1:" + port + "/Hydra.asmx";
-	}
+	readonly Service service = new Service();
 
 	public void Dispose()
 	{
-		server.Stop();
+		service.Dispose();
 	}
 
 	static Entries Rows(string file, string query)
@@ -63,7 +45,7 @@ public class SendTests : IDisposable
 		Vault.SetValue("mail", "jan@example.com");
 		Vault.Save();
 		var host = Phone.Start();
-		Vault.SetValue("url", url);
+		Vault.SetValue("url", service.Url);
 		return host;
 	}
 
@@ -92,10 +74,10 @@ public class SendTests : IDisposable
 		for (int wait = 0; wait < 300 && Local("select * from projects where status = '01';").Count == 0; wait++)
 			Thread.Sleep(100);
 		Assert.Equal(new[] { "01", "01" }, Local("select * from projectsdetail order by roomnr;").Select(r => r.GetStringValue("status")));
-		Entries sent = Rows(Path.Combine(data, "fenradex_versie4.db"), "select * from projectsdetail order by roomnr;");
+		Entries sent = Rows(Path.Combine(service.Data, "fenradex_versie4.db"), "select * from projectsdetail order by roomnr;");
 		Assert.Equal(new[] { "1", "2" }, sent.Select(r => r.GetStringValue("roomnr")));
 		Assert.Equal("AS07RIY", sent[0].GetStringValue("indoormodel"));
-		Assert.Equal("two floors", Rows(Path.Combine(data, "fenradex_versie4.db"), "select * from projects;").Single().GetStringValue("remarks"));
+		Assert.Equal("two floors", Rows(Path.Combine(service.Data, "fenradex_versie4.db"), "select * from projects;").Single().GetStringValue("remarks"));
 	}
 
 	[Fact]
@@ -116,7 +98,7 @@ public class SendTests : IDisposable
 		StartWithMail();
 		var local = new Entries();
 		local.RunQuerySQLite("fenradex_versie4", "insert into projectsdetail (id, roomnr, status) values ('taken', '1', '00');");
-		local.Connection.Url = url;
+		local.Connection.Url = service.Url;
 		local.Connection.StartHttpService();
 		Assert.Equal("Ok", local.Connection.RunQuery("fenradex_versie4", "insert into projectsdetail (id) values ('taken');"));
 

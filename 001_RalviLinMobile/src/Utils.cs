@@ -240,9 +240,9 @@ namespace RalviLin.Mobile
 			if(decimalpoint) dp = ",";
 			if(append.Length>3){
 				for(int i=append.Length-1;i>=0;i--){
-					// Walks digits right to left and inserts a separator before every fourth digit
-					// from the right, so "1234" becomes "1,234".
-					if(count==3){count=0;element=dp+element;}else count++;
+					// Walks digits right to left and inserts a separator after every third digit
+					// from the right, so "1234567" becomes "1,234,567".
+					if(count==3){count=1;element=dp+element;}else count++;
 					element = append.Substring(i,1)+element;
 				}
 				append = element;
