@@ -80,7 +80,7 @@ public class RoomTests
 		var host = RoomWithAS07();
 
 		host.Tap("\"Type room description here\"");
-		int editor = host.Number("(focused)");
+		int editor = host.Number("(focused");
 		host.Run("type " + editor + " Kitchen");
 		string room = host.Run("enter " + editor);
 
@@ -107,7 +107,7 @@ public class RoomTests
 		host.Tap("TextView \"Room 1\"");
 
 		host.Tap("EditText", host.Number("\"Type your remarks here\""));
-		host.Run("type " + host.Number("(focused)") + " beside the window");
+		host.Run("type " + host.Number("(focused") + " beside the window");
 		Assert.DoesNotContain("Button \"Done\"", host.Tap("Button \"Done\""));
 		host.Tap("@drawable/nextroom");
 		Assert.Contains("EditText \"\"", host.Screen());

@@ -201,6 +201,8 @@ namespace AndroidHost
 			var text = view as TextView;
 			if (text != null)
 				line.Append(' ').Append(Quote(text.TransformationMethod is PasswordTransformationMethod ? new string('*', text.Text.Length) : text.Text));
+			if (view.IsFocused)
+				line.Append(text == null ? " (focused)" : " (focused, caret " + text.selection + ")");
 			var image = view as ImageView;
 			if (image != null && image.image != 0)
 				line.Append(" image ").Append(Drawable(image.image));
@@ -217,8 +219,6 @@ namespace AndroidHost
 			}
 			if (!view.Enabled)
 				line.Append(" (disabled)");
-			if (view.IsFocused)
-				line.Append(" (focused)");
 			var canvas = new Canvas();
 			view.Draw(canvas);
 			if (canvas.Texts.Count > 0)
