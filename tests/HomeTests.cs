@@ -9,10 +9,7 @@ public class HomeTests
 	/// <summary>Room 1 holds the smallest AS unit, back on the home screen.</summary>
 	static Host HomeWithOneRoom()
 	{
-		var host = Phone.StartFresh();
-		host.Tap("TextView \"Room 1\"");
-		host.Tap("\"Select Type\"");
-		host.Tap("TextView \"AS\"");
+		var host = Phone.StartWithRoomOneAS();
 		host.Tap(Phone.HomeButton);
 		return host;
 	}

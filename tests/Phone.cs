@@ -34,6 +34,16 @@ static class Phone
 		return Host.Start(typeof(MyApplication).Assembly.Location);
 	}
 
+	/// <summary>A fresh start on which room 1 holds the smallest unit of type AS, on its room screen.</summary>
+	public static Host StartWithRoomOneAS()
+	{
+		var host = StartFresh();
+		host.Tap("TextView \"Room 1\"");
+		host.Tap("\"Select Type\"");
+		host.Tap("TextView \"AS\"");
+		return host;
+	}
+
 	/// <summary>Makes HOME/name.db anew from the SQL, as a caller of the library has its own database.</summary>
 	public static void MakeDatabase(string name, string sql)
 	{

@@ -1,19 +1,8 @@
-using AndroidHost;
 using Xunit;
 
 /// <summary>The room jobs, from the home screen through the host on the app's own database.</summary>
 public class RoomTests
 {
-	/// <summary>Opens room 1 and gives it the smallest unit of type AS.</summary>
-	static Host RoomWithAS07()
-	{
-		var host = Phone.StartFresh();
-		host.Tap("TextView \"Room 1\"");
-		host.Tap("\"Select Type\"");
-		host.Tap("TextView \"AS\"");
-		return host;
-	}
-
 	[Fact]
 	public void ChoosingATypeFillsTheRoomAndProposesAnOutdoorUnit()
 	{
@@ -49,7 +38,7 @@ public class RoomTests
 	[Fact]
 	public void PlusAndMinusStepThroughTheCapacitiesOfTheType()
 	{
-		var host = RoomWithAS07();
+		var host = Phone.StartWithRoomOneAS();
 		var framework = host.Framework();
 
 		host.Tap("@drawable/kwplus");
@@ -64,7 +53,7 @@ public class RoomTests
 	[Fact]
 	public void PlusAtTheLargestAndMinusAtTheSmallestChangeNothing()
 	{
-		var host = RoomWithAS07();
+		var host = Phone.StartWithRoomOneAS();
 		var framework = host.Framework();
 
 		host.Tap("@drawable/kwmin");
@@ -77,7 +66,7 @@ public class RoomTests
 	[Fact]
 	public void TheRoomKeepsTheNameTypedOnItsCard()
 	{
-		var host = RoomWithAS07();
+		var host = Phone.StartWithRoomOneAS();
 
 		host.Tap("\"Type room description here\"");
 		int editor = host.Number("(focused");
@@ -118,7 +107,7 @@ public class RoomTests
 	[Fact]
 	public void ClearEmptiesTheRoomOnlyOnOk()
 	{
-		var host = RoomWithAS07();
+		var host = Phone.StartWithRoomOneAS();
 		var framework = host.Framework();
 
 		Assert.Contains("[dialog] \"Clear data\" \"Do you want to clear this room?\"", host.Tap("@drawable/delete"));
@@ -135,7 +124,7 @@ public class RoomTests
 	[Fact]
 	public void HelpDrawsItsCaptionsUntilTappedAndOpensAgain()
 	{
-		var host = RoomWithAS07();
+		var host = Phone.StartWithRoomOneAS();
 
 		string help = host.Tap("@drawable/help");
 		Assert.Contains("HelpRoom drew \"Total heating capacity at \"", help);

@@ -18,7 +18,7 @@ namespace RalviLin.Share
 
 			for (int i = 0; i < cpts; i++)
 			{
-				double t = cpts > 1 ? (double)i / (cpts - 1) : 0;
+				double t = (double)i / (cpts - 1);
 				double x = 0;
 				double y = 0;
 				// Bernstein basis: C(n,k) t^k (1-t)^(n-k), with C(n,k) built up term by term.

@@ -99,7 +99,7 @@ namespace Android.App
 			Device.Finish(this);
 		}
 
-		public virtual void OnBackPressed()
+		internal void OnBackPressed()
 		{
 			Finish();
 		}

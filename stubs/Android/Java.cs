@@ -42,11 +42,9 @@ namespace Java.Util
 	{
 		public Locale(string language, string country)
 		{
-			Language = language;
 			Country = country;
 		}
 
-		public string Language { get; }
 		public string Country { get; }
 	}
 }
@@ -55,12 +53,6 @@ namespace Java.IO
 {
 	public class File : Java.Lang.Object
 	{
-		public File(string path)
-		{
-			Path = path;
-		}
-
-		public string Path { get; }
 	}
 }
 

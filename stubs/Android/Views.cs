@@ -80,7 +80,7 @@ namespace Android.Views
 
 		public IBinder WindowToken => null;
 
-		public bool IsFocused => Activity?.focus == this;
+		internal bool IsFocused => Activity?.focus == this;
 
 		internal Activity Activity => Context as Activity;
 
@@ -159,7 +159,7 @@ namespace Android.Views
 			location[1] = 0;
 		}
 
-		public void Draw(Canvas canvas)
+		internal void Draw(Canvas canvas)
 		{
 			OnDraw(canvas);
 		}

@@ -34,18 +34,9 @@ namespace Android.Text
 
 	public class TextChangedEventArgs : EventArgs
 	{
-		public TextChangedEventArgs(IEnumerable<char> text, int start, int before, int after)
+		internal TextChangedEventArgs()
 		{
-			Text = text;
-			Start = start;
-			BeforeCount = before;
-			AfterCount = after;
 		}
-
-		public IEnumerable<char> Text { get; }
-		public int Start { get; }
-		public int BeforeCount { get; }
-		public int AfterCount { get; }
 	}
 
 	public class AfterTextChangedEventArgs : EventArgs
@@ -105,10 +96,9 @@ namespace Android.Widget
 		{
 			get { return text; }
 			set {
-				int before = text.Length;
 				text = value ?? "";
 				selection = text.Length;
-				TextChanged?.Invoke(this, new TextChangedEventArgs(text, 0, before, text.Length));
+				TextChanged?.Invoke(this, new TextChangedEventArgs());
 				AfterTextChanged?.Invoke(this, new AfterTextChangedEventArgs());
 			}
 		}
@@ -355,33 +345,27 @@ namespace Android.Widget
 
 		public event EventHandler<ItemClickEventArgs> ItemClick;
 
-		public bool PerformItemClick(View view, int position, long id)
+		internal bool PerformItemClick(int position)
 		{
 			if (ItemClick == null)
 				return false;
-			ItemClick(this, new ItemClickEventArgs(this, view, position, id));
+			ItemClick(this, new ItemClickEventArgs(position));
 			return true;
 		}
 
 		public class ItemSelectedEventArgs : EventArgs
 		{
-			public ItemSelectedEventArgs(AdapterView parent, View view, int position, long id)
+			internal ItemSelectedEventArgs(int position)
 			{
-				Parent = parent;
-				View = view;
 				Position = position;
-				Id = id;
 			}
 
-			public AdapterView Parent { get; }
-			public View View { get; }
 			public int Position { get; }
-			public long Id { get; }
 		}
 
 		public class ItemClickEventArgs : ItemSelectedEventArgs
 		{
-			public ItemClickEventArgs(AdapterView parent, View view, int position, long id) : base(parent, view, position, id)
+			internal ItemClickEventArgs(int position) : base(position)
 			{
 			}
 		}
@@ -406,7 +390,7 @@ namespace Android.Widget
 			if (this.position == position)
 				return;
 			this.position = position;
-			ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, null, position, position));
+			ItemSelected?.Invoke(this, new ItemSelectedEventArgs(position));
 		}
 	}
 

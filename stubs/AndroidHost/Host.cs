@@ -32,7 +32,6 @@ namespace AndroidHost
 	{
 		public Application App => Device.App;
 		public Activity Top => Device.Top;
-		public bool KeyboardShown => Device.KeyboardShown;
 
 		/// <summary>Loads the app assembly and starts it as Android does, on a cleared device.</summary>
 		public static Host Start(string appAssembly)
@@ -134,8 +133,7 @@ namespace AndroidHost
 				}
 				var list = v.parent as AdapterView;
 				if (list != null) {
-					int position = list.children.IndexOf(v);
-					list.PerformItemClick(v, position, position);
+					list.PerformItemClick(list.children.IndexOf(v));
 					return;
 				}
 			}
