@@ -28,7 +28,6 @@ namespace Android.App
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class ApplicationAttribute : Attribute
 	{
-		public string Label { get; set; }
 	}
 
 	public class Application : Context

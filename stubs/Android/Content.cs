@@ -45,7 +45,6 @@ namespace Android.Content
 	public enum ActivityFlags
 	{
 		NewTask = 268435456,
-		ClearTop = 67108864,
 	}
 
 	public class Intent : Java.Lang.Object

@@ -116,7 +116,6 @@ namespace Android.Graphics
 
 		public sealed class Style : Java.Lang.Object
 		{
-			public static Style Fill { get; } = new Style();
 			public static Style Stroke { get; } = new Style();
 			public static Style FillAndStroke { get; } = new Style();
 		}

@@ -20,10 +20,8 @@ namespace Android.Views
 	[Flags]
 	public enum GravityFlags
 	{
-		NoGravity = 0,
 		CenterVertical = 16,
 		Center = 17,
-		Left = 3,
 		Right = 5,
 		Top = 48,
 		Bottom = 80,
@@ -31,7 +29,6 @@ namespace Android.Views
 
 	public enum Keycode
 	{
-		Back = 4,
 		Enter = 66,
 	}
 
@@ -41,7 +38,6 @@ namespace Android.Views
 		StateUnspecified = 0,
 		AdjustUnspecified = 0,
 		StateAlwaysHidden = 3,
-		AdjustResize = 16,
 	}
 
 	public class Window : Java.Lang.Object
