@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using AndroidHost;
 using Fenradex;
-using Mono.Data.Sqlite;
 using RalviLin.Mobile;
 using RalviLin.Share;
 using Xunit;
@@ -48,15 +47,8 @@ static class Phone
 	public static void MakeDatabase(string name, string sql)
 	{
 		Directory.CreateDirectory(Home);
-		string file = Path.Combine(Home, name + ".db");
-		File.Delete(file);
-		using (var connection = new SqliteConnection("Data Source=" + file)) {
-			connection.Open();
-			using (var command = connection.CreateCommand()) {
-				command.CommandText = sql;
-				command.ExecuteNonQuery();
-			}
-		}
+		File.Delete(Path.Combine(Home, name + ".db"));
+		Assert.Equal("Ok", new Entries().RunQuerySQLite(name, sql));
 	}
 
 	public static Framework Framework(this Host host) => ((MyApplication)host.App).Framework;

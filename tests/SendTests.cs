@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using AndroidHost;
-using Mono.Data.Sqlite;
 using RalviLin.Mobile;
 using RalviLin.Share;
 using Xunit;
@@ -18,25 +17,17 @@ public class SendTests : IDisposable
 		service.Dispose();
 	}
 
-	static Entries Rows(string file, string query)
+	static Entries Rows(string database, string query)
 	{
 		var rows = new Entries();
-		using (var connection = new SqliteConnection("Data Source=" + file)) {
-			connection.Open();
-			using (var command = connection.CreateCommand()) {
-				command.CommandText = query;
-				using (var reader = command.ExecuteReader())
-					while (reader.Read()) {
-						var row = rows.New();
-						for (int i = 0; i < reader.FieldCount; i++)
-							row.SetValue(reader.GetName(i), reader[i].ToString());
-					}
-			}
-		}
+		rows.LoadQuerySQLite(database, query);
 		return rows;
 	}
 
-	static Entries Local(string query) => Rows(Path.Combine(Phone.Home, "fenradex_versie4.db"), query);
+	static Entries Local(string query) => Rows("fenradex_versie4", query);
+
+	/// <summary>The service's rows: a rooted path takes the place of HOME in LoadQuerySQLite's Path.Combine.</summary>
+	Entries Sent(string query) => Rows(Path.Combine(service.Data, "fenradex_versie4"), query);
 
 	/// <summary>A started app whose settings hold a mail, pointed at the service stand-in.</summary>
 	Host StartWithMail()
@@ -74,10 +65,10 @@ public class SendTests : IDisposable
 		for (int wait = 0; wait < 300 && Local("select * from projects where status = '01';").Count == 0; wait++)
 			Thread.Sleep(100);
 		Assert.Equal(new[] { "01", "01" }, Local("select * from projectsdetail order by roomnr;").Select(r => r.GetStringValue("status")));
-		Entries sent = Rows(Path.Combine(service.Data, "fenradex_versie4.db"), "select * from projectsdetail order by roomnr;");
+		Entries sent = Sent("select * from projectsdetail order by roomnr;");
 		Assert.Equal(new[] { "1", "2" }, sent.Select(r => r.GetStringValue("roomnr")));
 		Assert.Equal("AS07RIY", sent[0].GetStringValue("indoormodel"));
-		Assert.Equal("two floors", Rows(Path.Combine(service.Data, "fenradex_versie4.db"), "select * from projects;").Single().GetStringValue("remarks"));
+		Assert.Equal("two floors", Sent("select * from projects;").Single().GetStringValue("remarks"));
 	}
 
 	[Fact]

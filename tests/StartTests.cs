@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using Mono.Data.Sqlite;
 using RalviLin.Mobile;
 using Xunit;
 
@@ -33,14 +32,7 @@ public class StartTests
 	public void ASecondStartKeepsTheCopiedDatabase()
 	{
 		Phone.StartFresh();
-		string db = Path.Combine(Phone.Home, "fenradex_versie4.db");
-		using (var connection = new SqliteConnection("Data Source=" + db)) {
-			connection.Open();
-			using (var command = connection.CreateCommand()) {
-				command.CommandText = "insert into projects (id, status) values ('kept', '01');";
-				command.ExecuteNonQuery();
-			}
-		}
+		Assert.Equal("Ok", new Entries().RunQuerySQLite("fenradex_versie4", "insert into projects (id, status) values ('kept', '01');"));
 
 		Phone.Start();
 
