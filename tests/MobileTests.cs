@@ -20,6 +20,7 @@ public class MobileTests
 		Assert.Equal(1, items.Search("id", "2"));
 		items.Sort(new[] { "price" });
 		Assert.Equal(new[] { "apple", "pear" }, Column(items, "name"));
+		Assert.Equal(1, items.Search("price", "3"));
 
 		var plum = new Entry();
 		plum.SetValue("name", "plum");

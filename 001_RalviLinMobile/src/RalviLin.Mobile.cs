@@ -1202,9 +1202,14 @@ namespace RalviLin.Mobile
 		
 		private class CompareCustDataType : IComparer<Entry>
 		{
+		  private string key;
+		  public CompareCustDataType (string key)
+		  {
+		    this.key = key;
+		  }
 		  public int Compare(Entry x, Entry y)
 		  {
-		    return x.GetStringValue ("id").CompareTo (y.GetStringValue  ("id"));
+		    return x.GetStringValue (key).CompareTo (y.GetStringValue  (key));
 		  }
 		}
 
@@ -1213,7 +1218,7 @@ namespace RalviLin.Mobile
 		{
 			Entry e = new Entry ();
 			e.SetValue (key, value);
-			CompareCustDataType compareCustDataType = new CompareCustDataType();
+			CompareCustDataType compareCustDataType = new CompareCustDataType(key);
 			return BinarySearch (e, compareCustDataType);
 		}
 	}
