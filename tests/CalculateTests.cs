@@ -39,7 +39,10 @@ public class CalculateTests
 		return framework;
 	}
 
-	static Entry Unit(Framework framework, string id) => framework.OutdoorUnits.First(unit => unit.GetStringValue("id") == id);
+	static Entry Unit(Framework framework, string id)
+	{
+		return framework.OutdoorUnits.First(unit => unit.GetStringValue("id") == id);
+	}
 
 	[Fact]
 	public void UnitsAreGreenInRangeYellowUnderAndRedOver()

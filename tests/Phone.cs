@@ -12,7 +12,10 @@ using Xunit;
 /// <summary>Starts the app through the text host, as a user does, and reads its screen.</summary>
 static class Phone
 {
-	public static string Home => Utils.DefaultPath;
+	public static string Home
+	{
+		get { return Utils.DefaultPath; }
+	}
 
 	/// <summary>The top bar's home button (a settings screen also shows @drawable/home_screen).</summary>
 	public const string HomeButton = "Button \"\" background @drawable/home";
@@ -51,9 +54,15 @@ static class Phone
 		Assert.Equal("Ok", new Entries().RunQuerySQLite(name, sql));
 	}
 
-	public static Framework Framework(this Host host) => ((MyApplication)host.App).Framework;
+	public static Framework Framework(this Host host)
+	{
+		return ((MyApplication)host.App).Framework;
+	}
 
-	public static string[] Lines(this Host host) => host.Screen().Split('\n');
+	public static string[] Lines(this Host host)
+	{
+		return host.Screen().Split('\n');
+	}
 
 	/// <summary>The number of the first shown view whose line holds the text, after the given one.</summary>
 	public static int Number(this Host host, string text, int after = 0)
@@ -65,5 +74,8 @@ static class Phone
 	}
 
 	/// <summary>Taps the first view that shows the text.</summary>
-	public static string Tap(this Host host, string text, int after = 0) => host.Run("tap " + host.Number(text, after));
+	public static string Tap(this Host host, string text, int after = 0)
+	{
+		return host.Run("tap " + host.Number(text, after));
+	}
 }

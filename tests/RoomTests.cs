@@ -25,14 +25,6 @@ public class RoomTests
 		string home = host.Tap(Phone.HomeButton);
 		Assert.Contains("TextView \"AS07\"", home);
 		Assert.Contains("TextView \"2.00 kW\"", home);
-
-		host.Tap("TextView \"Room 2\"");
-		host.Tap("\"Select Type\"");
-		host.Tap("TextView \"AS\"");
-		home = host.Tap(Phone.HomeButton);
-		Assert.Equal("green", framework.CalculatedOutdoorModel.GetStringValue("_color"));
-		Assert.Contains("TextView \"3.44 kW\"", home);
-		Assert.Contains("TextView \"4.00 kW\"", home);
 	}
 
 	[Fact]

@@ -24,10 +24,16 @@ public class SendTests : IDisposable
 		return rows;
 	}
 
-	static Entries Local(string query) => Rows("fenradex_versie4", query);
+	static Entries Local(string query)
+	{
+		return Rows("fenradex_versie4", query);
+	}
 
 	/// <summary>The service's rows: a rooted path takes the place of HOME in LoadQuerySQLite's Path.Combine.</summary>
-	Entries Sent(string query) => Rows(Path.Combine(service.Data, "fenradex_versie4"), query);
+	Entries Sent(string query)
+	{
+		return Rows(Path.Combine(service.Data, "fenradex_versie4"), query);
+	}
 
 	/// <summary>A started app whose settings hold a mail, pointed at the service stand-in.</summary>
 	Host StartWithMail()

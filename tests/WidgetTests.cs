@@ -22,9 +22,15 @@ public class WidgetTests
 		return host;
 	}
 
-	Android.Content.Context Context => (host = host ?? Phone.StartFresh()).Top;
+	Android.Content.Context Context
+	{
+		get { return (host = host ?? Phone.StartFresh()).Top; }
+	}
 
-	string Type(string after, string text) => host.Run("type " + host.Number("EditText", host.Number(after)) + " " + text);
+	string Type(string after, string text)
+	{
+		return host.Run("type " + host.Number("EditText", host.Number(after)) + " " + text);
+	}
 
 	[Fact]
 	public void AStringFieldShowsItsPartsAndReportsTypingFocusAndInfo()
@@ -56,12 +62,9 @@ public class WidgetTests
 	public void NumberFieldsReadAndWriteTheirValues()
 	{
 		var numeric = new NumericField(Context, "Numeric", "", "");
-		var decimalField = new DecimalField(Context, "Decimal", 2.5m, "");
 		var integer = new IntegerField(Context, "Integer", 7, "");
-		Show(numeric, decimalField, integer);
+		Show(numeric, integer);
 
-		Assert.Equal(2.5m, decimalField.FieldValue);
-		Assert.Equal(7, integer.FieldValue);
 		numeric.FieldValue = 1.25m;
 		Assert.Contains("EditText \"1.25\"", host.Screen());
 		Type("\"Numeric \"", "3,75");

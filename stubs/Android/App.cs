@@ -10,7 +10,6 @@ namespace Android.App
 	public enum Result
 	{
 		Canceled = 0,
-		FirstUser = 1,
 		Ok = -1,
 	}
 
@@ -37,7 +36,10 @@ namespace Android.App
 			Device.App = this;
 		}
 
-		public static Context Context => Device.App;
+		public static Context Context
+		{
+			get { return Device.App; }
+		}
 	}
 
 	public class Activity : Context
@@ -51,7 +53,10 @@ namespace Android.App
 		internal View focus;
 
 		public Intent Intent { get; set; }
-		public Application Application => Device.App;
+		public Application Application
+		{
+			get { return Device.App; }
+		}
 		public Window Window { get; } = new Window();
 
 		protected virtual void OnCreate(Bundle savedInstanceState)
@@ -117,7 +122,8 @@ namespace Android.App
 		{
 			owner.dialog = null;
 			var handler = which == -1 ? positive : negative;
-			handler?.Invoke(this, new DialogClickEventArgs(which));
+			if (handler != null)
+				handler(this, new DialogClickEventArgs());
 		}
 
 		public class Builder : Java.Lang.Object

@@ -14,9 +14,20 @@ namespace Android.Content
 		static readonly Res.Resources resources = new Res.Resources();
 		static readonly Res.AssetManager assets = new Res.AssetManager();
 
-		public virtual Res.Resources Resources => resources;
-		public virtual Res.AssetManager Assets => assets;
-		public virtual string PackageName => Device.PackageName;
+		public Res.Resources Resources
+		{
+			get { return resources; }
+		}
+
+		public Res.AssetManager Assets
+		{
+			get { return assets; }
+		}
+
+		public string PackageName
+		{
+			get { return Device.PackageName; }
+		}
 
 		public virtual Java.Lang.Object GetSystemService(string name)
 		{
@@ -52,7 +63,6 @@ namespace Android.Content
 		readonly Dictionary<string, string> extras = new Dictionary<string, string>();
 
 		internal Type Component { get; private set; }
-		internal ActivityFlags Flags { get; private set; }
 
 		public Intent SetClass(Context packageContext, Type type)
 		{
@@ -74,19 +84,12 @@ namespace Android.Content
 
 		public Intent AddFlags(ActivityFlags flags)
 		{
-			Flags |= flags;
 			return this;
 		}
 	}
 
 	public class DialogClickEventArgs : EventArgs
 	{
-		public DialogClickEventArgs(int which)
-		{
-			Which = which;
-		}
-
-		public int Which { get; }
 	}
 }
 
@@ -94,8 +97,6 @@ namespace Android.Content.PM
 {
 	public enum ScreenOrientation
 	{
-		Unspecified = -1,
-		Landscape = 0,
 		Portrait = 1,
 	}
 }
@@ -131,13 +132,12 @@ namespace Android.Content.Res
 		public Java.Util.Locale Locale
 		{
 			get {
-				var culture = CultureInfo.CurrentCulture;
 				string country = "";
 				try {
-					country = new RegionInfo(culture.Name).TwoLetterISORegionName;
+					country = new RegionInfo(CultureInfo.CurrentCulture.Name).TwoLetterISORegionName;
 				} catch (ArgumentException) {
 				}
-				return new Java.Util.Locale(culture.TwoLetterISOLanguageName, country);
+				return new Java.Util.Locale(country);
 			}
 		}
 	}

@@ -1,12 +1,11 @@
 // Stand-in for Mono.Android: the device state that Android keeps for an app (activity stack,
-// pending starts and finishes, the dialog on screen, focus, keyboard). Internal: only the text host
+// pending starts and finishes, the dialog on screen, focus). Internal: only the text host
 // in stubs/AndroidHost drives it.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Android.App;
 using Android.Content;
-using Android.Views;
 
 [assembly: InternalsVisibleTo("AndroidHost")]
 
@@ -20,9 +19,11 @@ namespace Android
 		internal static Dictionary<string, int> Drawables = new Dictionary<string, int>();
 		internal static readonly List<Activity> Stack = new List<Activity>();
 		internal static readonly Queue<Action> Pending = new Queue<Action>();
-		internal static bool KeyboardShown;
 
-		internal static Activity Top => Stack.Count > 0 ? Stack[Stack.Count - 1] : null;
+		internal static Activity Top
+		{
+			get { return Stack.Count > 0 ? Stack[Stack.Count - 1] : null; }
+		}
 
 		/// <summary>As Android does, the new activity is created after the current callback returns.</summary>
 		internal static void Start(Intent intent, Activity caller, int requestCode)

@@ -1,6 +1,5 @@
 // Stand-in for Mono.Android: Android.Graphics. Nothing is rendered: a Canvas records the texts
-// drawn with DrawText and counts the other draw calls.
-using System;
+// drawn with DrawText.
 using System.Collections.Generic;
 using System.IO;
 using Android.Content.Res;
@@ -9,58 +8,34 @@ namespace Android.Graphics
 {
 	public struct Color
 	{
-		public Color(int r, int g, int b, int a)
+		public static readonly Color Black = new Color();
+		public static readonly Color White = new Color();
+		public static readonly Color Red = new Color();
+		public static readonly Color Transparent = new Color();
+
+		public static Color Argb(int alpha, int red, int green, int blue)
 		{
-			R = (byte)r;
-			G = (byte)g;
-			B = (byte)b;
-			A = (byte)a;
+			return new Color();
 		}
 
-		public byte R { get; }
-		public byte G { get; }
-		public byte B { get; }
-		public byte A { get; }
-
-		public static Color Argb(int alpha, int red, int green, int blue) => new Color(red, green, blue, alpha);
-		public static Color Rgb(int red, int green, int blue) => new Color(red, green, blue, 255);
-
-		public static Color Black => Rgb(0, 0, 0);
-		public static Color White => Rgb(255, 255, 255);
-		public static Color Red => Rgb(255, 0, 0);
-		public static Color Transparent => Argb(0, 0, 0, 0);
+		public static Color Rgb(int red, int green, int blue)
+		{
+			return new Color();
+		}
 	}
 
 	public class Rect : Java.Lang.Object
 	{
 		public Rect(int left, int top, int right, int bottom)
 		{
-			Left = left;
-			Top = top;
-			Right = right;
-			Bottom = bottom;
 		}
-
-		public int Left { get; }
-		public int Top { get; }
-		public int Right { get; }
-		public int Bottom { get; }
 	}
 
 	public class RectF : Java.Lang.Object
 	{
 		public RectF(Rect r)
 		{
-			Left = r.Left;
-			Top = r.Top;
-			Right = r.Right;
-			Bottom = r.Bottom;
 		}
-
-		public float Left { get; }
-		public float Top { get; }
-		public float Right { get; }
-		public float Bottom { get; }
 	}
 
 	public class PointF : Java.Lang.Object
@@ -124,7 +99,6 @@ namespace Android.Graphics
 	public class Canvas : Java.Lang.Object
 	{
 		internal readonly List<string> Texts = new List<string>();
-		internal int Shapes;
 
 		public void DrawText(string text, float x, float y, Paint paint)
 		{
@@ -133,27 +107,22 @@ namespace Android.Graphics
 
 		public void DrawLine(float startX, float startY, float stopX, float stopY, Paint paint)
 		{
-			Shapes++;
 		}
 
 		public void DrawPoints(float[] pts, Paint paint)
 		{
-			Shapes++;
 		}
 
 		public void DrawRect(float left, float top, float right, float bottom, Paint paint)
 		{
-			Shapes++;
 		}
 
 		public void DrawRect(RectF rect, Paint paint)
 		{
-			Shapes++;
 		}
 
 		public void DrawRoundRect(RectF rect, float rx, float ry, Paint paint)
 		{
-			Shapes++;
 		}
 	}
 }

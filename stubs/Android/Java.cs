@@ -1,19 +1,9 @@
 // Stand-in for Mono.Android: the Java.* types that the project uses.
-using System;
-
 namespace Java.Lang
 {
-	public class Object : IDisposable
+	public class Object
 	{
 		string text;
-
-		public Object()
-		{
-		}
-
-		public Object(IntPtr handle, Android.Runtime.JniHandleOwnership transfer)
-		{
-		}
 
 		public static implicit operator Object(string value)
 		{
@@ -22,16 +12,12 @@ namespace Java.Lang
 
 		public static explicit operator string(Object value)
 		{
-			return value?.ToString();
+			return value == null ? null : value.ToString();
 		}
 
 		public override string ToString()
 		{
 			return text ?? GetType().FullName;
-		}
-
-		public void Dispose()
-		{
 		}
 	}
 }
@@ -40,7 +26,7 @@ namespace Java.Util
 {
 	public class Locale : Java.Lang.Object
 	{
-		public Locale(string language, string country)
+		public Locale(string country)
 		{
 			Country = country;
 		}

@@ -8,8 +8,6 @@ namespace Android.Runtime
 	public enum JniHandleOwnership
 	{
 		DoNotTransfer = 0,
-		TransferLocalRef = 1,
-		TransferGlobalRef = 2,
 	}
 
 	[AttributeUsage(AttributeTargets.Parameter | AttributeTargets.ReturnValue | AttributeTargets.Property)]
@@ -40,7 +38,10 @@ namespace Android.OS
 		public class VERSION : Java.Lang.Object
 		{
 			/// <summary>The stand-in device runs API level 19.</summary>
-			public static string Sdk => "19";
+			public static string Sdk
+			{
+				get { return "19"; }
+			}
 		}
 	}
 }
@@ -50,11 +51,11 @@ namespace Android.Util
 	/// <summary>The stand-in device: a 720 x 1280 px phone at density 2 (320 dpi).</summary>
 	public class DisplayMetrics : Java.Lang.Object
 	{
-		public float Density { get; set; } = 2f;
-		public int WidthPixels { get; set; } = 720;
-		public int HeightPixels { get; set; } = 1280;
-		public float Xdpi { get; set; } = 320f;
-		public float Ydpi { get; set; } = 320f;
+		public float Density { get; } = 2f;
+		public int WidthPixels { get; } = 720;
+		public int HeightPixels { get; } = 1280;
+		public float Xdpi { get; } = 320f;
+		public float Ydpi { get; } = 320f;
 	}
 }
 
@@ -63,13 +64,18 @@ namespace Android.Net
 	/// <summary>Reports this machine's network state.</summary>
 	public class ConnectivityManager : Java.Lang.Object
 	{
-		public NetworkInfo ActiveNetworkInfo =>
-			NetworkInterface.GetIsNetworkAvailable() ? new NetworkInfo() : null;
+		public NetworkInfo ActiveNetworkInfo
+		{
+			get { return NetworkInterface.GetIsNetworkAvailable() ? new NetworkInfo() : null; }
+		}
 	}
 
 	public class NetworkInfo : Java.Lang.Object
 	{
-		public bool IsConnected => NetworkInterface.GetIsNetworkAvailable();
+		public bool IsConnected
+		{
+			get { return NetworkInterface.GetIsNetworkAvailable(); }
+		}
 	}
 }
 

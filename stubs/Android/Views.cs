@@ -35,7 +35,6 @@ namespace Android.Views
 	[Flags]
 	public enum SoftInput
 	{
-		StateUnspecified = 0,
 		AdjustUnspecified = 0,
 		StateAlwaysHidden = 3,
 	}
@@ -50,10 +49,7 @@ namespace Android.Views
 	public class View : Java.Lang.Object
 	{
 		internal ViewGroup parent;
-		internal Color backgroundColor;
 		internal int backgroundResource;
-		internal int minimumWidth, minimumHeight;
-		internal int[] padding = new int[4];
 
 		public View(Context context)
 		{
@@ -61,7 +57,10 @@ namespace Android.Views
 		}
 
 		public Context Context { get; }
-		public Content.Res.Resources Resources => Context.Resources;
+		public Content.Res.Resources Resources
+		{
+			get { return Context.Resources; }
+		}
 		public virtual int Id { get; set; } = -1;
 		public ViewStates Visibility { get; set; }
 		public bool Enabled { get; set; } = true;
@@ -71,20 +70,39 @@ namespace Android.Views
 		public bool FocusableInTouchMode { get; set; }
 
 		/// <summary>Measured sizes: nothing is laid out, so they stay 0.</summary>
-		public int Width => 0;
-		public int Height => 0;
+		public int Width
+		{
+			get { return 0; }
+		}
 
-		public IBinder WindowToken => null;
+		public int Height
+		{
+			get { return 0; }
+		}
 
-		internal bool IsFocused => Activity?.focus == this;
+		public IBinder WindowToken
+		{
+			get { return null; }
+		}
 
-		internal Activity Activity => Context as Activity;
+		internal bool IsFocused
+		{
+			get { return Activity != null && Activity.focus == this; }
+		}
+
+		internal Activity Activity
+		{
+			get { return Context as Activity; }
+		}
 
 		public event EventHandler Click;
 		public event EventHandler<FocusChangeEventArgs> FocusChange;
 		public event EventHandler<KeyEventArgs> KeyPress;
 
-		internal bool HasClickHandler => Click != null;
+		internal bool HasClickHandler
+		{
+			get { return Click != null; }
+		}
 
 		public virtual bool PerformClick()
 		{
@@ -104,8 +122,10 @@ namespace Android.Views
 			if (old == this)
 				return true;
 			activity.focus = this;
-			old?.FocusChange?.Invoke(old, new FocusChangeEventArgs(false));
-			FocusChange?.Invoke(this, new FocusChangeEventArgs(true));
+			if (old != null && old.FocusChange != null)
+				old.FocusChange(old, new FocusChangeEventArgs(false));
+			if (FocusChange != null)
+				FocusChange(this, new FocusChangeEventArgs(true));
 			return true;
 		}
 
@@ -120,7 +140,6 @@ namespace Android.Views
 
 		public void SetBackgroundColor(Color color)
 		{
-			backgroundColor = color;
 		}
 
 		public void SetBackgroundResource(int resid)
@@ -135,17 +154,14 @@ namespace Android.Views
 
 		public virtual void SetPadding(int left, int top, int right, int bottom)
 		{
-			padding = new[] { left, top, right, bottom };
 		}
 
 		public void SetMinimumWidth(int minWidth)
 		{
-			minimumWidth = minWidth;
 		}
 
 		public void SetMinimumHeight(int minHeight)
 		{
-			minimumHeight = minHeight;
 		}
 
 		/// <summary>There is no screen position without layout: the location is 0, 0.</summary>
@@ -259,30 +275,24 @@ namespace Android.Views.InputMethods
 	public enum HideSoftInputFlags
 	{
 		None = 0,
-		ImplicitOnly = 1,
-		NotAlways = 2,
 	}
 
 	public enum ShowFlags
 	{
-		Implicit = 1,
 		Forced = 2,
 	}
 
-	/// <summary>There is no keyboard: the calls only keep a shown/hidden flag.</summary>
+	/// <summary>There is no keyboard: nothing is shown or hidden.</summary>
 	public class InputMethodManager : Java.Lang.Object
 	{
 		public bool HideSoftInputFromWindow(IBinder windowToken, HideSoftInputFlags flags)
 		{
-			bool was = Device.KeyboardShown;
-			Device.KeyboardShown = false;
-			return was;
+			return false;
 		}
 
 		public bool ShowSoftInput(View view, ShowFlags flags)
 		{
-			Device.KeyboardShown = true;
-			return true;
+			return false;
 		}
 	}
 }

@@ -60,12 +60,9 @@ namespace Android.Widget
 {
 	public enum LayoutRules
 	{
-		LeftOf = 0,
 		RightOf = 1,
-		Above = 2,
 		Below = 3,
 		AlignBaseline = 4,
-		AlignLeft = 5,
 		AlignTop = 6,
 		AlignRight = 7,
 		AlignBottom = 8,
@@ -82,10 +79,6 @@ namespace Android.Widget
 	{
 		string text = "";
 		internal int selection;
-		internal Color textColor;
-		internal int width, height, maxLines;
-		internal bool singleLine, cursorVisible = true;
-		internal InputTypes inputType;
 
 		public TextView(Context context) : base(context)
 		{
@@ -98,8 +91,10 @@ namespace Android.Widget
 			set {
 				text = value ?? "";
 				selection = text.Length;
-				TextChanged?.Invoke(this, new TextChangedEventArgs());
-				AfterTextChanged?.Invoke(this, new AfterTextChangedEventArgs());
+				if (TextChanged != null)
+					TextChanged(this, new TextChangedEventArgs());
+				if (AfterTextChanged != null)
+					AfterTextChanged(this, new AfterTextChangedEventArgs());
 			}
 		}
 
@@ -113,37 +108,30 @@ namespace Android.Widget
 
 		public void SetTextColor(Color color)
 		{
-			textColor = color;
 		}
 
 		public void SetWidth(int pixels)
 		{
-			width = pixels;
 		}
 
 		public void SetHeight(int pixels)
 		{
-			height = pixels;
 		}
 
 		public void SetSingleLine(bool singleLine)
 		{
-			this.singleLine = singleLine;
 		}
 
 		public void SetMaxLines(int maxlines)
 		{
-			maxLines = maxlines;
 		}
 
 		public void SetCursorVisible(bool visible)
 		{
-			cursorVisible = visible;
 		}
 
 		public void SetRawInputType(InputTypes type)
 		{
-			inputType = type;
 		}
 	}
 
@@ -158,7 +146,7 @@ namespace Android.Widget
 		public void SetSelection(int index)
 		{
 			if (index < 0 || index > Text.Length)
-				throw new ArgumentOutOfRangeException(nameof(index), "setSelection " + index + " out of bounds");
+				throw new ArgumentOutOfRangeException("index", "setSelection " + index + " out of bounds");
 			selection = index;
 		}
 	}
@@ -186,7 +174,8 @@ namespace Android.Widget
 				if (isChecked == value)
 					return;
 				isChecked = value;
-				CheckedChange?.Invoke(this, new CheckedChangeEventArgs(value));
+				if (CheckedChange != null)
+					CheckedChange(this, new CheckedChangeEventArgs());
 			}
 		}
 
@@ -201,12 +190,6 @@ namespace Android.Widget
 
 		public class CheckedChangeEventArgs : EventArgs
 		{
-			public CheckedChangeEventArgs(bool isChecked)
-			{
-				IsChecked = isChecked;
-			}
-
-			public bool IsChecked { get; }
 		}
 	}
 
@@ -271,23 +254,7 @@ namespace Android.Widget
 		}
 	}
 
-	public interface IAdapter
-	{
-		int Count { get; }
-		Java.Lang.Object GetItem(int position);
-		long GetItemId(int position);
-		View GetView(int position, View convertView, ViewGroup parent);
-	}
-
-	public interface IListAdapter : IAdapter
-	{
-	}
-
-	public interface ISpinnerAdapter : IAdapter
-	{
-	}
-
-	public abstract class BaseAdapter : Java.Lang.Object, IListAdapter, ISpinnerAdapter
+	public abstract class BaseAdapter : Java.Lang.Object
 	{
 		internal event Action Invalidated;
 
@@ -298,7 +265,8 @@ namespace Android.Widget
 
 		public virtual void NotifyDataSetInvalidated()
 		{
-			Invalidated?.Invoke();
+			if (Invalidated != null)
+				Invalidated();
 		}
 	}
 
@@ -313,11 +281,14 @@ namespace Android.Widget
 			this.objects = objects;
 		}
 
-		public override int Count => objects.Count;
+		public override int Count
+		{
+			get { return objects.Count; }
+		}
 
 		public override Java.Lang.Object GetItem(int position)
 		{
-			return objects[position]?.ToString();
+			return objects[position] == null ? null : objects[position].ToString();
 		}
 
 		public override long GetItemId(int position)
@@ -328,7 +299,7 @@ namespace Android.Widget
 		public override View GetView(int position, View convertView, ViewGroup parent)
 		{
 			var view = convertView as TextView ?? new TextView(context);
-			view.Text = objects[position]?.ToString();
+			view.Text = (string)GetItem(position);
 			return view;
 		}
 
@@ -379,7 +350,7 @@ namespace Android.Widget
 		{
 		}
 
-		public ISpinnerAdapter Adapter { get; set; }
+		public BaseAdapter Adapter { get; set; }
 		public string Prompt { get; set; }
 
 		public event EventHandler<ItemSelectedEventArgs> ItemSelected;
@@ -390,7 +361,8 @@ namespace Android.Widget
 			if (this.position == position)
 				return;
 			this.position = position;
-			ItemSelected?.Invoke(this, new ItemSelectedEventArgs(position));
+			if (ItemSelected != null)
+				ItemSelected(this, new ItemSelectedEventArgs(position));
 		}
 	}
 
@@ -398,21 +370,21 @@ namespace Android.Widget
 	/// again when the adapter's data is invalidated.</summary>
 	public class ListView : AdapterView
 	{
-		IListAdapter adapter;
+		BaseAdapter adapter;
 
 		public ListView(Context context) : base(context)
 		{
 		}
 
-		public IListAdapter Adapter
+		public BaseAdapter Adapter
 		{
 			get { return adapter; }
 			set {
-				if (adapter is BaseAdapter old)
-					old.Invalidated -= BuildRows;
+				if (adapter != null)
+					adapter.Invalidated -= BuildRows;
 				adapter = value;
-				if (adapter is BaseAdapter added)
-					added.Invalidated += BuildRows;
+				if (adapter != null)
+					adapter.Invalidated += BuildRows;
 				BuildRows();
 			}
 		}

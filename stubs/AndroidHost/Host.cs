@@ -30,8 +30,15 @@ namespace AndroidHost
 
 	public class Host
 	{
-		public Application App => Device.App;
-		public Activity Top => Device.Top;
+		public Application App
+		{
+			get { return Device.App; }
+		}
+
+		public Activity Top
+		{
+			get { return Device.Top; }
+		}
 
 		/// <summary>Loads the app assembly and starts it as Android does, on a cleared device.</summary>
 		public static Host Start(string appAssembly)
@@ -40,18 +47,17 @@ namespace AndroidHost
 			Assembly app = Assembly.LoadFrom(path);
 			Device.Stack.Clear();
 			Device.Pending.Clear();
-			Device.KeyboardShown = false;
 			Device.AppDirectory = Path.GetDirectoryName(path);
 			Device.PackageName = XDocument.Load(Path.Combine(Device.AppDirectory, "Properties", "AndroidManifest.xml"))
 				.Root.Attribute("package").Value;
 			Type[] types = app.GetTypes();
-			Device.Drawables = types.Where(t => t.Name == "Drawable" && t.DeclaringType?.Name == "Resource")
+			Device.Drawables = types.Where(t => t.Name == "Drawable" && t.DeclaringType != null && t.DeclaringType.Name == "Resource")
 				.SelectMany(t => t.GetFields(BindingFlags.Public | BindingFlags.Static))
 				.Where(f => f.IsLiteral && f.FieldType == typeof(int))
 				.ToDictionary(f => f.Name, f => (int)f.GetRawConstantValue());
 			Type appType = types.FirstOrDefault(t => t.IsDefined(typeof(ApplicationAttribute), false)) ?? typeof(Application);
 			Activator.CreateInstance(appType, IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
-			Type main = types.First(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
+			Type main = types.First(t => t.IsDefined(typeof(ActivityAttribute), false) && t.GetCustomAttribute<ActivityAttribute>().MainLauncher);
 			Device.Start(new Intent().SetClass(Device.App, main), null, -1);
 			Device.Pump();
 			return new Host();
@@ -151,7 +157,7 @@ namespace AndroidHost
 		List<View> Shown()
 		{
 			var views = new List<View>();
-			Collect(Device.Top?.content, views);
+			Collect(Device.Top.content, views);
 			return views;
 		}
 
@@ -211,8 +217,8 @@ namespace AndroidHost
 				line.Append(check.Checked ? " [x]" : " [ ]");
 			var spinner = view as Spinner;
 			if (spinner != null && spinner.Adapter != null && spinner.Adapter.Count > 0) {
-				var items = Enumerable.Range(0, spinner.Adapter.Count).Select(i => spinner.Adapter.GetItem(i)?.ToString());
-				line.Append(' ').Append(Quote(spinner.Adapter.GetItem(spinner.position)?.ToString()))
+				var items = Enumerable.Range(0, spinner.Adapter.Count).Select(i => (string)spinner.Adapter.GetItem(i));
+				line.Append(' ').Append(Quote((string)spinner.Adapter.GetItem(spinner.position)))
 					.Append(" of ").Append(string.Join("|", items));
 			}
 			if (!view.Enabled)
