@@ -24,6 +24,11 @@ public class MobileTests
 		items.Sort(new[] { "price" });
 		Assert.Equal(new[] { "apple", "pear" }, Column(items, "name"));
 		Assert.Equal(1, items.Search("price", "3"));
+		Assert.Equal(3, items[1].GetIntValue("price"));
+		Assert.Equal(3m, items[1].GetDoubleValue("price"));
+		int open = Directory.GetFiles("/proc/self/fd").Length;
+		items.ReLoadSQLite();
+		Assert.Equal(open, Directory.GetFiles("/proc/self/fd").Length);
 
 		var plum = new Entry();
 		plum.SetValue("name", "plum");
@@ -86,8 +91,9 @@ public class MobileTests
 	[Fact]
 	public void DataGoesToAndComesFromTheService()
 	{
+		Connection connection;
 		using (var service = new Service()) {
-			var connection = new Connection { Url = service.Url };
+			connection = new Connection { Url = service.Url };
 			connection.StartHttpService();
 			Assert.True(connection.Ping());
 			Assert.Equal("Ok", connection.RunQuery("shop", "create table items (id TEXT, name TEXT);"));
@@ -108,7 +114,12 @@ public class MobileTests
 			Assert.Equal("fig", fig.Single().GetStringValue("name"));
 			Assert.Contains("<name><value><![CDATA[pear]]></value></name>", connection.Load("shop", "items"));
 			Assert.Contains("fig", connection.LoadQuery("shop", "select name from items;"));
+			var missing = new Entries { Connection = connection };
+			missing.Load("shop", "nothing_here");
+			Assert.StartsWith("Error", missing.Error);
 		}
+		Assert.Equal("", connection.Load("shop", "items"));
+		Assert.NotEqual("", connection.Error);
 	}
 
 	[Fact]
@@ -178,6 +189,12 @@ public class MobileTests
 		again.Clear();
 		Assert.False(File.Exists(file));
 		Assert.Equal("none", again.GetStringValue("colour", "none"));
+
+		string other = Path.Combine(Phone.Home, "other.cfg");
+		new DynVault(other);
+		vault.Save();
+		Assert.True(File.Exists(file));
+		Assert.False(File.Exists(other));
 	}
 
 	[Fact]
@@ -188,6 +205,8 @@ public class MobileTests
 			"CREATE TABLE parameters (id, val); INSERT INTO parameters VALUES ('rate', '1,5');");
 		Glossary.Database = "lookup";
 		Glossary.Language = "nl";
+		Parameters.Database = "";
+		Assert.Equal("none", Parameters.GetValue("rate", "none"));
 		Parameters.Database = "lookup";
 
 		Assert.Equal("Warmte uit per stroom in", Glossary.GetValue("cop").Answer);
@@ -220,6 +239,7 @@ public class MobileTests
 		Assert.Equal("2.68", Utils.Format(2.675m, 2, 2, true));
 		Assert.Equal("1,235", Utils.Format(1234.56m, 0, 0, true));
 		Assert.Equal("3.14159", Utils.Format(3.14159m, 2, -1, true));
+		Assert.Equal("-123", Utils.Format(-123m, 0, 0, true));
 	}
 
 	[Fact]

@@ -115,6 +115,8 @@ public class WidgetTests
 		Assert.Equal("20231231", date.FieldText);
 		Type("\"Date \"", "01/06/20");
 		Assert.Equal(new DateTime(DateTime.Now.Year, 6, 1), date.FieldValue);
+		Type("\"Date \"", "");
+		Assert.Equal("", date.FieldText);
 	}
 
 	[Fact]
@@ -152,10 +154,11 @@ public class WidgetTests
 		options.Add(new SpinnerOption("nl", "Nederlands"));
 		options.Add(new SpinnerOption("fr", "Français"));
 		var picks = new List<string>();
-		var field = new SpinnerField(Context, "Language", options, "");
+		var field = new SpinnerField(Context, "Language", options, "(ISO)");
 		field.FieldChange += option => picks.Add(option.Value);
 		field.SelectedOptionValue = "fr";
 		Assert.Contains("\"Français\" of Nederlands|Français", Show(field).Screen());
+		Assert.Contains("TextView \"(ISO)\"", host.Screen());
 
 		host.Run("pick " + host.Number(" Spinner ") + " 0");
 		Assert.Equal("nl", field.SelectedOptionValue);

@@ -10,7 +10,6 @@ namespace RalviLin.Mobile
 	{
 		public DynVault (string filename)
 		{
-			// Filename is static, so each new instance changes the file used by every DynVault.
 			Filename = filename;
 
 		}
@@ -19,7 +18,7 @@ namespace RalviLin.Mobile
 		/// Gets or sets the filename.
 		/// </summary>
 		/// <value>The filename.</value>
-		public static string Filename{ get; set; }
+		public string Filename{ get; set; }
 
 		/// <summary>
 		/// The vault.

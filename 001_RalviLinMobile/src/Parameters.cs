@@ -3,7 +3,7 @@ namespace RalviLin.Mobile
 {
 	public class Parameters
 	{
-		private static Entries parameters;
+		private static Entries parameters = new Entries ();
 
 		public static string Database { get; set; }
 
@@ -21,7 +21,7 @@ namespace RalviLin.Mobile
 
 		/// <summary>
 		/// Keys are lower-cased before matching, so the stored ids must be lower case too. If
-		/// Database is empty, Load leaves parameters null and the Count check throws.
+		/// Database is empty, Load leaves parameters empty and the default is returned.
 		/// </summary>
 		public static string GetValue (string key, string defa)
 		{

@@ -44,19 +44,23 @@ namespace RalviLin.Mobile
 		
 		public string Load (string database, string table)
 		{
+			error = "";
 			try{
 		    	return hydra.Load (database, table);
 			}catch(Exception e){
-		    	return e.ToString();
+		    	error = e.ToString();
+		    	return "";
 			}
 		}
 		
 		public string LoadQuery (string database, string query)
 		{
+			error = "";
 			try{
 		    	return hydra.LoadQuery (database, query);
 			}catch(Exception e){
-				return e.ToString();
+				error = e.ToString();
+				return "";
 			}
 		}
 		
@@ -194,7 +198,7 @@ namespace RalviLin.Mobile
 			try
 			{
 				object ret = fields[key.ToUpper()];
-				if (ret == null) return "";
+				if (ret == null) return defa;
 				
 				return ret;
 				
@@ -214,7 +218,7 @@ namespace RalviLin.Mobile
 			try
 			{
 				object ret = fields[key.ToUpper()];
-				if (ret == null) return "";
+				if (ret == null) return defa;
 				if (ret is string) return (string) ret;
 				if (ret is int) return Convert.ToString((int) ret);
 				
@@ -235,6 +239,7 @@ namespace RalviLin.Mobile
 		{
 			try
 			{
+				if (fields[key.ToUpper()] is string) return Utils.GetInteger ((string) fields[key.ToUpper()], defa);
 				int ret = (int) fields[key.ToUpper()];
 				return ret;
 				
@@ -253,6 +258,7 @@ namespace RalviLin.Mobile
 		{
 			try
 			{
+				if (fields[key.ToUpper()] is string) return Utils.GetDecimal ((string) fields[key.ToUpper()], defa);
 				decimal ret = (decimal) fields[key.ToUpper()];
 				return ret;
 				
@@ -272,7 +278,7 @@ namespace RalviLin.Mobile
 			try
 			{
 				string ret = (string) fields[key.ToUpper()];
-				return ret;
+				return ret ?? defa;
 				
 			}catch (Exception)
 			{
@@ -433,6 +439,7 @@ namespace RalviLin.Mobile
 		
 		public string DeleteSQLite (string database, string table, string key, string value)
 		{
+			SqliteCommand ctCommand = null;
 			try
 			{
 				if (!table.Equals (""))
@@ -441,7 +448,7 @@ namespace RalviLin.Mobile
 					sqlConnection = new SqliteConnection ("Data Source=" + filename);
 						
 					sqlConnection.Open ();
-					SqliteCommand ctCommand = sqlConnection.CreateCommand ();
+					ctCommand = sqlConnection.CreateCommand ();
 					
 					string query = "DELETE FROM " + table;
 					
@@ -469,11 +476,16 @@ namespace RalviLin.Mobile
 			}catch (Exception e)
 			{
 				return e.ToString();
+			}finally
+			{
+				if (ctCommand != null) ctCommand.Dispose ();
+				if (sqlConnection != null) sqlConnection.Close ();
 			}
 	    }
 		
 		public string AddNewSQLite (string database, string table, string key, string value)
 		{
+			SqliteCommand ctCommand = null;
 			try
 			{
 				if (!table.Equals ("") && !key.Equals (""))
@@ -484,7 +496,7 @@ namespace RalviLin.Mobile
 					sqlConnection = new SqliteConnection ("Data Source=" + filename);
 						
 					sqlConnection.Open ();
-					SqliteCommand ctCommand = sqlConnection.CreateCommand ();
+					ctCommand = sqlConnection.CreateCommand ();
 					
 					string query = "INSERT INTO " + table + "  (";
 					
@@ -520,6 +532,10 @@ namespace RalviLin.Mobile
 			}catch (Exception e)
 			{
 				return "AddNew: " + e.ToString();
+			}finally
+			{
+				if (ctCommand != null) ctCommand.Dispose ();
+				if (sqlConnection != null) sqlConnection.Close ();
 			}
 		}
 		
@@ -532,6 +548,7 @@ namespace RalviLin.Mobile
 		
 		public string UpdateSQLite (string database, string table, string key, string[] fields)
 		{
+			SqliteCommand ctCommand = null;
 			try
 			{
 				if (!table.Equals ("") && !key.Equals (""))
@@ -540,7 +557,7 @@ namespace RalviLin.Mobile
 					sqlConnection = new SqliteConnection ("Data Source=" + filename);
 						
 					sqlConnection.Open ();
-					SqliteCommand ctCommand = sqlConnection.CreateCommand ();
+					ctCommand = sqlConnection.CreateCommand ();
 				
 					string query = "UPDATE " + table + " SET ";
 					
@@ -576,11 +593,16 @@ namespace RalviLin.Mobile
 			}catch (Exception e)
 			{
 				return e.ToString ();
+			}finally
+			{
+				if (ctCommand != null) ctCommand.Dispose ();
+				if (sqlConnection != null) sqlConnection.Close ();
 			}
 		}
 		
 		public string DeleteSQLite (string database, string table, string key)
 		{
+			SqliteCommand ctCommand = null;
 			try
 			{
 				if (!table.Equals (""))
@@ -589,7 +611,7 @@ namespace RalviLin.Mobile
 					sqlConnection = new SqliteConnection ("Data Source=" + filename);
 						
 					sqlConnection.Open ();
-					SqliteCommand ctCommand = sqlConnection.CreateCommand ();
+					ctCommand = sqlConnection.CreateCommand ();
 					
 					string query = "DELETE FROM " + table;
 					query += " WHERE " + key + " = '" + Escape (GetStringValue (key)) + "'; ";
@@ -612,6 +634,10 @@ namespace RalviLin.Mobile
 			}catch (Exception e)
 			{
 				return e.ToString();
+			}finally
+			{
+				if (ctCommand != null) ctCommand.Dispose ();
+				if (sqlConnection != null) sqlConnection.Close ();
 			}
 	    }
 
@@ -633,7 +659,7 @@ namespace RalviLin.Mobile
 					string t = GetStringValue (field, "");
 					if (isLDIFSafe (t)) {
 						xmlData += "<value><![CDATA[";
-						xmlData += t.Replace ("]]>","]] >");
+						xmlData += t.Replace ("]]>","]]]]><![CDATA[>");
 						xmlData += "]]></value>";
 					}else{
 						xmlData += "<base64value><![CDATA[";
@@ -869,6 +895,7 @@ namespace RalviLin.Mobile
 		public void LoadSQLite (string database, string table)
 		{
 			this.table = table;
+			this.query = "";
 			this.database = database;
 			LoadSQLite ();
 			Sort (sortKey);
@@ -878,6 +905,7 @@ namespace RalviLin.Mobile
 		
 		public string DeleteSQLite (string database, string table, string key, string value)
 		{
+			SqliteCommand ctCommand = null;
 			try
 			{
 				if (!table.Equals (""))
@@ -887,7 +915,7 @@ namespace RalviLin.Mobile
 					sqlConnection = new SqliteConnection ("Data Source=" + filename);
 					
 					sqlConnection.Open ();
-					SqliteCommand ctCommand = sqlConnection.CreateCommand ();
+					ctCommand = sqlConnection.CreateCommand ();
 				
 					string query = "DELETE FROM " + table;
 					
@@ -915,6 +943,10 @@ namespace RalviLin.Mobile
 			}catch (Exception e)
 			{
 				return e.ToString();
+			}finally
+			{
+				if (ctCommand != null) ctCommand.Dispose ();
+				if (sqlConnection != null) sqlConnection.Close ();
 			}
 	    }
 		
@@ -923,6 +955,7 @@ namespace RalviLin.Mobile
 		
 		public string RunQuerySQLite(string database, string query)
 	    {
+			SqliteCommand ctCommand = null;
 			try
 			{
 				if (!query.Equals (""))
@@ -932,7 +965,7 @@ namespace RalviLin.Mobile
 					sqlConnection = new SqliteConnection ("Data Source=" + filename);
 						
 					sqlConnection.Open ();
-					SqliteCommand ctCommand = sqlConnection.CreateCommand ();
+					ctCommand = sqlConnection.CreateCommand ();
 				
 					ctCommand.CommandText = query;
 
@@ -952,12 +985,17 @@ namespace RalviLin.Mobile
 			}catch (Exception e)
 			{
 				return e.ToString();
+			}finally
+			{
+				if (ctCommand != null) ctCommand.Dispose ();
+				if (sqlConnection != null) sqlConnection.Close ();
 			}
 	    }
 		
 		public void Load (string database, string table)
 		{
 			this.table = table;
+			this.query = "";
 			this.database = database;
 			Load ();
 			Sort (sortKey);
@@ -977,9 +1015,7 @@ namespace RalviLin.Mobile
 				if (!table.Equals ("") || !query.Equals (""))
 				{
 					string filename = Path.Combine(Utils.DefaultPath, database + ".db");
-					sqlConnection = new SqliteConnection ("Data Source=" + filename);
-						
-					
+					using (sqlConnection = new SqliteConnection ("Data Source=" + filename))
 					using (SqliteCommand cmd = sqlConnection.CreateCommand())
 					{
 						sqlConnection.Open ();
@@ -1029,12 +1065,18 @@ namespace RalviLin.Mobile
 					{
 						if (query.Equals (""))
 						{
-		    				LoadXml (this.Connection.Load (database, table));
+		    				if (!LoadXml (this.Connection.Load (database, table)).Equals ("Ok"))
+								error = "Error " + this.Connection.Error;
 						}
 						else
 						{
-		    				LoadXml (this.Connection.LoadQuery (database, query));
+		    				if (!LoadXml (this.Connection.LoadQuery (database, query)).Equals ("Ok"))
+								error = "Error " + this.Connection.Error;
 						}
+					}
+					else
+					{
+						error = "error ping";
 					}
 				}
 			}catch (Exception e)

@@ -177,7 +177,7 @@ namespace RalviLin.Mobile
 					suffix.LayoutParameters = lp;
 					break;
 				default:
-					if (FieldWidth >= 0) {
+					if (fieldWidth >= 0) {
 						lp = new RelativeLayout.LayoutParams (LayoutParams.WrapContent, LayoutParams.WrapContent);
 						lp.AddRule (LayoutRules.RightOf, field.Id);
 						lp.AddRule (LayoutRules.AlignTop, field.Id);
@@ -265,9 +265,9 @@ namespace RalviLin.Mobile
 					field.LayoutParameters = lp;
 					break;
 				case 0:
-					// label.Width is the measured width, which is 0 before layout, so this branch
-					// is taken until the view has been measured.
-					if (label.Width >= 0) {
+					// A negative labelWidth means the label fills its row, so the field goes
+					// below it instead of to its right.
+					if (labelWidth >= 0) {
 						lp = new RelativeLayout.LayoutParams (LayoutParams.WrapContent, LayoutParams.WrapContent);
 						lp.AddRule (LayoutRules.RightOf, label.Id);
 						field.LayoutParameters = lp;
@@ -278,7 +278,7 @@ namespace RalviLin.Mobile
 					}
 					break;
 				default:
-					if (label.Width >= 0) {
+					if (labelWidth >= 0) {
 						var lp2 = new RelativeLayout.LayoutParams (LayoutParams.WrapContent, LayoutParams.WrapContent);
 						lp2.AddRule (LayoutRules.RightOf, label.Id);
 						lp2.Width = fieldWidth;
@@ -395,6 +395,7 @@ namespace RalviLin.Mobile
 			PaintField ();
 			PaintSuffix ();
 			label.Text = labelText + " ";
+			this.suffix.Text = suffix;
 			field.Prompt = labelText;
 			
 		}

@@ -151,7 +151,6 @@ namespace RalviLin.Mobile
 					case 0:
 						par = new LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent);
 						par.AddRule(LayoutRules.AlignParentTop);
-						par.AddRule(LayoutRules.AlignBaseline, editfield.Id);
 						par.BottomMargin = margin;
 						txtlabel.LayoutParameters = par;
 						break;
@@ -729,6 +728,13 @@ namespace RalviLin.Mobile
             int month = 1;
             int year = 1800;
 
+            // Empty text means no date.
+            if (date.Length == 0)
+            {
+                this.date = ZeroDate;
+                return res;
+            }
+
             // Without a slash, the defaults stand: day 1, month 1, and a year of 1800, which the
             // check below replaces with the current year.
             int p = date.IndexOf("/");
@@ -951,7 +957,7 @@ namespace RalviLin.Mobile
         public override void PaintField()
         {
             base.PaintField();
-            editfield.SetRawInputType(Android.Text.InputTypes.TextVariationEmailAddress);
+            editfield.SetRawInputType(Android.Text.InputTypes.ClassText | Android.Text.InputTypes.TextVariationEmailAddress);
         }
     }
 
@@ -992,7 +998,7 @@ namespace RalviLin.Mobile
                 txtFavorite.SetTextColor(Color.Black);
                 txtFavorite.TextSize = 16;
                 txtFavorite.LayoutParameters = par;
-                txtFavorite.Id = (int)DateTime.UtcNow.ToFileTimeUtc();
+                txtFavorite.Id = Utils.Id;
                 txtFavorite.Text = "title";
                 AddView(txtFavorite);
             }
@@ -1006,7 +1012,7 @@ namespace RalviLin.Mobile
                 imgFavorite = new ImageView(Context);
 
                 imgFavorite.LayoutParameters = par2;
-                imgFavorite.Id = (int)DateTime.UtcNow.ToFileTimeUtc();
+                imgFavorite.Id = Utils.Id;
                 imgFavorite.SetMinimumWidth(150);
                 imgFavorite.SetMinimumHeight(150);
                 AddView(imgFavorite);

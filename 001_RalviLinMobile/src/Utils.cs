@@ -241,8 +241,8 @@ namespace RalviLin.Mobile
 			if(append.Length>3){
 				for(int i=append.Length-1;i>=0;i--){
 					// Walks digits right to left and inserts a separator after every third digit
-					// from the right, so "1234567" becomes "1,234,567".
-					if(count==3){count=1;element=dp+element;}else count++;
+					// from the right, so "1234567" becomes "1,234,567"; a minus sign gets none.
+					if(count==3 && append[i]!='-'){count=1;element=dp+element;}else count++;
 					element = append.Substring(i,1)+element;
 				}
 				append = element;

@@ -28,7 +28,7 @@ namespace RalviLin.Mobile
 		
 		public static decimal GetDecimalValue (string key, decimal defa)
 		{
-			return Utils.GetDecimal (GetStringValue (key, defa.ToString ()));
+			return Utils.GetDecimal (GetStringValue (key, defa.ToString ()), defa);
 		}
 		
 		public static string GetStringValue (string key)

@@ -12,7 +12,7 @@ namespace RalviLin.Mobile.Hydra {
     public class Hydra : System.Web.Services.Protocols.SoapHttpClientProtocol {
         
         public Hydra() {
-            this.Url = "http://fenradexdev.ralvilin.com/Hydra.asmx";
+            this.Url = "https://fenradexdev.ralvilin.com/Hydra.asmx";
         }
 
         public Hydra(string url) {
