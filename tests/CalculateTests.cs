@@ -9,7 +9,7 @@ public class CalculateTests
 	const string Catalogue = @"
 		CREATE TABLE indoortypes (title, description, srtorder);
 		CREATE TABLE indoorunits (id, type, power, code, photo, pelvitia, fujitsu);
-		INSERT INTO indoorunits VALUES ('S09', 'AS', '09', 'B', '', '', ''), ('S12', 'AS', '12', 'B', '', '', ''), ('S18', 'AS', '18', 'B', '', '', '');
+		INSERT INTO indoorunits VALUES ('S9', 'AS', '9', 'B', '', '', ''), ('S09', 'AS', '09', 'B', '', '', ''), ('S12', 'AS', '12', 'B', '', '', ''), ('S18', 'AS', '18', 'B', '', '', '');
 		CREATE TABLE outdoorunits (id, code, mincon, maxcon, minindex, maxindex, cooling, photo, fujitsu);
 		CREATE TABLE settings (id, val);
 		INSERT INTO settings VALUES ('CC09', '2.5'), ('CC12', '5.75'), ('CC18', '5.2'), ('HC12', '4.1'), ('HCM12', '3.1'), ('HCMM12', '4.2');
@@ -66,6 +66,9 @@ public class CalculateTests
 		Assert.Equal("6", fits.GetStringValue("_heating_10"));
 		Assert.Equal("5.5", fits.GetStringValue("_rc1"));
 		Assert.Same(fits, framework.CalculatedOutdoorModel);
+
+		var padded = Unit(Calculate("('FITS', 'B', '1', '2', '10', '30', '0', '', '')", new[] { "12-09-00-00-00-00-00-00" }, "S9", "S12"), "FITS");
+		Assert.Equal("green", padded.GetStringValue("_color"));
 	}
 
 	[Fact]

@@ -45,6 +45,11 @@ public class HomeTests
 		Assert.Contains("@drawable/outdoorsel", host.Tap("OutdoorUnit"));
 		host.Tap("TextView \"MSA018RIY3\"", host.Number("OutdoorUnitCell"));
 		Assert.Null(framework.SelectedOutdoorModel);
+
+		framework.OutdoorUnits.Add(null);
+		var empty = new RalviLin.Share.OutdoorUnitCell(host.Top, framework) { UnitID = framework.OutdoorUnits.Count - 1 };
+		empty.PerformClick();
+		Assert.Null(framework.SelectedOutdoorModel);
 	}
 
 	[Fact]

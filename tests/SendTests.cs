@@ -102,6 +102,14 @@ public class SendTests : IDisposable
 		Database.SyncDatabases1();
 
 		Assert.Equal("02", Local("select * from projectsdetail;").Single().GetStringValue("status"));
+
+		Vault.SetValue("url", "http://127.0.0.1:1/Hydra.asmx");
+		local.RunQuerySQLite("fenradex_versie4", "insert into projectsdetail (id, roomnr, status) values ('later', '2', '00');");
+		Database.SyncDatabases1();
+		Assert.Equal("02", Local("select * from projectsdetail where id = 'later';").Single().GetStringValue("status"));
+		Vault.SetValue("url", service.Url);
+		Database.SyncDatabases1();
+		Assert.Equal("01", Local("select * from projectsdetail where id = 'later';").Single().GetStringValue("status"));
 	}
 
 	[Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Runtime.CompilerServices;
 using System.Threading;
 
 using Android.OS;
@@ -36,6 +37,7 @@ namespace RalviLin.Share
 			t.Start();
 		}
 		
+		[MethodImpl(MethodImplOptions.Synchronized)]
 		public static void SyncDatabases1()
 		{
 			Entry mainEntry = new Entry();
@@ -44,7 +46,7 @@ namespace RalviLin.Share
 				
 			Entries entries = new Entries(); 
 
-			entries.LoadQuerySQLite(DB, "select * from projectsdetail where status = '00';");
+			entries.LoadQuerySQLite(DB, "select * from projectsdetail where status = '00' or status = '02';");
 
 			Console.WriteLine("****************************************************************");
 			
@@ -104,7 +106,7 @@ namespace RalviLin.Share
 			
 			entries = new Entries(); 
 
-			entries.LoadQuerySQLite(DB, "select * from projects where status = '00';");
+			entries.LoadQuerySQLite(DB, "select * from projects where status = '00' or status = '02';");
 
 			Console.WriteLine("Found " + entries.Count + " projects");
 			

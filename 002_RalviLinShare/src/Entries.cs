@@ -334,9 +334,9 @@ namespace RalviLin.Share
         private int GetWidth()
         {
             int deviceWidth = Resources.DisplayMetrics.WidthPixels;
-            // Two tiles per row share the screen width less 20 dp of outer and inner margins; at
-            // 1080 px and density 3 that is (1080 - 60) / 2 = 510 px each.
-            deviceWidth = (deviceWidth - this.GetPixels(20)) / 2;
+            // Two tiles per row share the screen width less 30 dp of outer and inner margins; at
+            // 1080 px and density 3 that is (1080 - 90) / 2 = 495 px each.
+            deviceWidth = (deviceWidth - this.GetPixels(30)) / 2;
             return deviceWidth;
         }
 

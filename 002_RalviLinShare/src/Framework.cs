@@ -206,7 +206,7 @@ namespace RalviLin.Share {
                 if (indoorUnit != null) {
                     Count++;
                     BTU += Utils.GetInteger(indoorUnit.GetStringValue("power"));
-                    powers.Add(indoorUnit.GetStringValue("power"));
+                    powers.Add(indoorUnit.GetStringValue("power").PadLeft(2, '0'));
                     if (indoorUnit.GetStringValue("code").CompareTo(code) > 0) {
                         code = indoorUnit.GetStringValue("code");
                     }
@@ -339,7 +339,7 @@ namespace RalviLin.Share {
                 for (int i = 0; i < Rooms.Length; i++) {
                     var indRoom = Rooms[i].SelectedModel;
                     if (indRoom != null) {
-                        var power = indRoom.GetStringValue("power");
+                        var power = indRoom.GetStringValue("power").PadLeft(2, '0');
                         // Each room takes the first slot whose power equals its own. Two rooms
                         // with the same power therefore both read the same column.
                         for (int j = 0; j < 8; j++) {
@@ -354,6 +354,12 @@ namespace RalviLin.Share {
                                     if (settings[k].GetStringValue("id").Equals("CC" + power)) {
                                         totalNom += Utils.GetDecimal(settings[k].GetStringValue("val"));
                                         outdoorUnit.SetValue("_rc" + (i + 1) + "_nom", settings[k].GetStringValue("val"));
+                                    }
+                                    if (settings[k].GetStringValue("id").Equals("HC" + power)) {
+                                        outdoorUnit.SetValue("_rhc" + (i + 1), settings[k].GetStringValue("val"));
+                                    }
+                                    if (settings[k].GetStringValue("id").Equals("HCM" + power)) {
+                                        outdoorUnit.SetValue("_rhcm" + (i + 1), settings[k].GetStringValue("val"));
                                     }
                                     if (settings[k].GetStringValue("id").Equals("HCMM" + power)) {
                                         outdoorUnit.SetValue("_rh" + (i + 1) + "_nom", settings[k].GetStringValue("val"));
@@ -370,7 +376,7 @@ namespace RalviLin.Share {
                 for (int i = 0; i < Rooms.Length; i++) {
                     var indRoom = Rooms[i].SelectedModel;
                     if (indRoom != null) {
-                        var power = indRoom.GetStringValue("power");
+                        var power = indRoom.GetStringValue("power").PadLeft(2, '0');
                         for (int j = 0; j < settings.Count; j++) {
                             if (settings[j].GetStringValue("id").Equals("CC" + power)) {
                                 totalNom += Utils.GetDecimal(settings[j].GetStringValue("val"));
@@ -486,7 +492,7 @@ namespace RalviLin.Share {
                 for (int i = 0; i < Rooms.Length; i++) {
                     var indRoom = Rooms[i].SelectedModel;
                     if (indRoom != null) {
-                        var power = indRoom.GetStringValue("power");
+                        var power = indRoom.GetStringValue("power").PadLeft(2, '0');
                         for (int j = 0; j < 8; j++) {
                             // The first slot with an equal power wins, so rooms that share a power
                             // get the same column value.
@@ -503,7 +509,7 @@ namespace RalviLin.Share {
                 for (int i = 0; i < Rooms.Length; i++) {
                     var indRoom = Rooms[i].SelectedModel;
                     if (indRoom != null) {
-                        var power = indRoom.GetStringValue("power");
+                        var power = indRoom.GetStringValue("power").PadLeft(2, '0');
                         for (int j = 0; j < settings.Count; j++) {
                             if (settings[j].GetStringValue("id").Equals("CC" + power)) {
                                 outdoorUnit.SetValue("_rc" + (i + 1), settings[j].GetStringValue("val"));
@@ -550,7 +556,7 @@ namespace RalviLin.Share {
                 for (int i = 0; i < Rooms.Length; i++) {
                     var indRoom = Rooms[i].SelectedModel;
                     if (indRoom != null) {
-                        var power = indRoom.GetStringValue("power");
+                        var power = indRoom.GetStringValue("power").PadLeft(2, '0');
                         for (int j = 0; j < 8; j++) {
                             if (revPowers[j].Equals(power)) {
                                 Console.WriteLine("H Found " + outdoorUnit.GetStringValue("id") + " :" + power + "-" + revPowers[j] + "-" + heatings[0].GetStringValue("room_" + (j + 1) + "_10"));
@@ -564,9 +570,10 @@ namespace RalviLin.Share {
         }
 
         /// <summary>
-        /// Builds the eight-slot lookup keys. powers is sorted with the default string order and
-        /// revPowers is its reverse, each padded with "00". For example, powers 35, 25 and 50 give
-        /// key "25-35-50-00-00-00-00-00" and revKey "50-35-25-00-00-00-00-00".
+        /// Builds the eight-slot lookup keys from the two-digit powers. powers is sorted with the
+        /// default string order and revPowers is its reverse, each padded with "00". For example,
+        /// powers 35, 25 and 50 give key "25-35-50-00-00-00-00-00" and revKey
+        /// "50-35-25-00-00-00-00-00".
         /// </summary>
         private void PowersToKey() {
             powers.Sort();
@@ -605,7 +612,7 @@ namespace RalviLin.Share {
                 for (int i = 0; i < Rooms.Length; i++) {
                     var indRoom = Rooms[i].SelectedModel;
                     if (indRoom != null) {
-                        var power = indRoom.GetStringValue("power");
+                        var power = indRoom.GetStringValue("power").PadLeft(2, '0');
                         for (int j = 0; j < 8; j++) {
                             if (powers[j].Equals(power)) {
                                 totalVal = Utils.GetDecimal(heatings[0].GetStringValue("room_" + (j + 1)));

@@ -138,7 +138,9 @@ namespace RalviLin.Share
 			// one, shows the translated placeholder prompt instead. The check is an ordinal
 			// substring match, so any title containing "Room 3" counts as default for the third
 			// room.
-			if (ro.IndexOf ("Room " + (RoomID + 1).ToString (), StringComparison.Ordinal) >= 0 || ro.Equals ("")) {
+			if (n.Equals ("utr")) {
+				// The UTR card keeps its "UTR" title.
+			} else if (ro.IndexOf ("Room " + (RoomID + 1).ToString (), StringComparison.Ordinal) >= 0 || ro.Equals ("")) {
 				txtTitle.Text = RalviLin.Mobile.Translations.GetValue ("T120", "Type room description here");
 			} else {
 				txtTitle.Text = ro;

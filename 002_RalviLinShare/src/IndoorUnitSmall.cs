@@ -103,9 +103,10 @@ namespace RalviLin.Share {
             }
             string title = this.Framework.Rooms[roomID].Title;
             // A default English title such as "Room 2" is swapped for the translated room label;
-            // any custom title is shown as it is. This runs after both branches, so it overrides
-            // any title set above, including "UTR".
-            if (title.IndexOf("Room " + (roomID+1),StringComparison.Ordinal) >= 0) {
+            // any custom title is shown as it is. The UTR tile keeps its "UTR" title.
+            if (photo.Equals("utr")) {
+            }
+            else if (title.IndexOf("Room " + (roomID+1),StringComparison.Ordinal) >= 0) {
                 txtTitle.Text = Translations.GetValue("T119","Room") + " " + (roomID + 1);
             } else {
                 txtTitle.Text = title;

@@ -130,8 +130,7 @@ namespace RalviLin.Share
 		}
 
 		/// <summary>
-		/// Sets the labels and the needle position. Nothing here invalidates the view, so the
-		/// needle moves only on the next redraw.
+		/// Sets the labels and the needle position, and redraws the needle.
 		/// </summary>
 		public void Repaint (decimal min, decimal max, decimal value, string suffix)
 		{
@@ -187,7 +186,7 @@ namespace RalviLin.Share
 			txtP2.Text = ((int)(va2)) + suffix;
 
 			needlePosition = (float)v;
-
+			Invalidate ();
 		}
 
 		public void Clear ()
@@ -201,6 +200,7 @@ namespace RalviLin.Share
 
 			// Clear puts the needle back at the left band edge.
 			needlePosition = x1;
+			Invalidate ();
 		}
 
 		/// <summary>

@@ -59,7 +59,7 @@ namespace RalviLin.Share {
 				// Toggles selection: tapping the unit that is already selected clears the
 				// selection to null, any other tap makes this unit the selected one. The shared
 				// selection is set before Clicked fires, so handlers already see the new state.
-				this.Framework.SelectedOutdoorModel = (this.Framework.OutdoorUnits[unitID].Equals(this.Framework.SelectedOutdoorModel)? null : this.Framework.OutdoorUnits[unitID]);
+				this.Framework.SelectedOutdoorModel = (object.Equals(this.Framework.OutdoorUnits[unitID], this.Framework.SelectedOutdoorModel)? null : this.Framework.OutdoorUnits[unitID]);
 				Clicked (UnitID);
 			};
 			

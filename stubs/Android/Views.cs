@@ -171,6 +171,11 @@ namespace Android.Views
 			location[1] = 0;
 		}
 
+		/// <summary>The host draws every shown view for each screen it prints: nothing to schedule.</summary>
+		public void Invalidate()
+		{
+		}
+
 		internal void Draw(Canvas canvas)
 		{
 			OnDraw(canvas);
