@@ -391,12 +391,12 @@ namespace Fenradex
 					if (power.CompareTo(indoors[i].GetStringValue("power")) == plus) {
 						Framework.Rooms[roomID].SelectedModel = indoors[i];		
 						
-						// if min then take the first one smaller than the usage				
+						// plus (-1) takes the first one bigger than the current power				
 						if (plus == -1 || power.Equals("")) { 
 							
 							return;			        
 						}
-					// same power, but want something bigger
+					// minus (1) stops at the current power, keeping the last smaller one
 					} else if (power.CompareTo(indoors[i].GetStringValue("power")) == 0 && plus == 1) {
 							return;
 						
