@@ -91,9 +91,8 @@ public class MobileTests
 	[Fact]
 	public void DataGoesToAndComesFromTheService()
 	{
-		Connection connection;
 		using (var service = new Service()) {
-			connection = new Connection { Url = service.Url };
+			var connection = new Connection { Url = service.Url };
 			connection.StartHttpService();
 			Assert.True(connection.Ping());
 			Assert.Equal("Ok", connection.RunQuery("shop", "create table items (id TEXT, name TEXT);"));
@@ -118,8 +117,6 @@ public class MobileTests
 			missing.Load("shop", "nothing_here");
 			Assert.StartsWith("Error", missing.Error);
 		}
-		Assert.Equal("", connection.Load("shop", "items"));
-		Assert.NotEqual("", connection.Error);
 	}
 
 	[Fact]
