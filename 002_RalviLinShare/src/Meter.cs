@@ -46,6 +46,7 @@ namespace RalviLin.Share
 			Framework = framework;
 			width = w;
 			Id = Utils.ID;
+			SetWillNotDraw (false);
 
 			Paint ();
 		}
@@ -144,9 +145,9 @@ namespace RalviLin.Share
 			if (v > max) {
 				v = max;
 			}
-			// A value below zero is raised to 0 before scaling. When min is above 0, that still
-			// maps the needle left of the band.
-			if (v <= 0) {
+			// On a scale from 0 or above, a value below zero is raised to 0 before scaling. When min
+			// is above 0, that still maps the needle left of the band.
+			if (v <= 0 && min >= 0) {
 				v = 0;
 			}
 

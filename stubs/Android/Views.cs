@@ -164,6 +164,11 @@ namespace Android.Views
 		{
 		}
 
+		/// <summary>The host draws every shown view for each screen it prints: nothing is skipped.</summary>
+		public virtual void SetWillNotDraw(bool willNotDraw)
+		{
+		}
+
 		/// <summary>There is no screen position without layout: the location is 0, 0.</summary>
 		public void GetLocationOnScreen(int[] location)
 		{
