@@ -8,4 +8,10 @@ using Android.Widget;
 
 namespace RalviLin.Mobile
 {
+    public class InputField : StringField
+    {
+        public InputField(Context context, string label, string field, string suffix)
+            : base(context, label, field, suffix)
+        { }
+    }
 }
