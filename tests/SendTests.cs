@@ -99,16 +99,16 @@ public class SendTests : IDisposable
 		local.Connection.StartHttpService();
 		Assert.Equal("Ok", local.Connection.RunQuery("fenradex_versie4", "insert into projectsdetail (id) values ('taken');"));
 
-		Database.SyncDatabases1();
+		Database.SyncDatabasesNow();
 
 		Assert.Equal("02", Local("select * from projectsdetail;").Single().GetStringValue("status"));
 
 		Vault.SetValue("url", "http://127.0.0.1:1/Hydra.asmx");
 		local.RunQuerySQLite("fenradex_versie4", "insert into projectsdetail (id, roomnr, status) values ('later', '2', '00');");
-		Database.SyncDatabases1();
+		Database.SyncDatabasesNow();
 		Assert.Equal("02", Local("select * from projectsdetail where id = 'later';").Single().GetStringValue("status"));
 		Vault.SetValue("url", service.Url);
-		Database.SyncDatabases1();
+		Database.SyncDatabasesNow();
 		Assert.Equal("01", Local("select * from projectsdetail where id = 'later';").Single().GetStringValue("status"));
 	}
 

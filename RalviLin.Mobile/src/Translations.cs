@@ -72,20 +72,20 @@ namespace RalviLin.Mobile
 						Console.WriteLine (key);
 					}
 					
-					string vsr = translations [i].GetStringValue (language);
+					string text = translations [i].GetStringValue (language);
 					
-					if (vsr.Equals (""))
+					if (text.Equals (""))
 					{
-						vsr = translations [i].GetStringValue ("en");
+						text = translations [i].GetStringValue ("en");
 						
-						if (vsr.Equals (""))
+						if (text.Equals (""))
 						{
 							return defa;
 						}
 							
 					}
 					
-					return vsr;
+					return text;
 				}
 			}
 			return defa;

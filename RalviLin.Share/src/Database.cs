@@ -32,13 +32,13 @@ namespace RalviLin.Share
 		
 		public static void SyncDatabases()
 		{
-			Thread t = new Thread(new ThreadStart(SyncDatabases1));
+			Thread t = new Thread(new ThreadStart(SyncDatabasesNow));
 				
 			t.Start();
 		}
 		
 		[MethodImpl(MethodImplOptions.Synchronized)]
-		public static void SyncDatabases1()
+		public static void SyncDatabasesNow()
 		{
 			Entry mainEntry = new Entry();
 				

@@ -422,10 +422,10 @@ namespace RalviLin.Share {
                 else {
                     color = "green";
                     cap = "";
-                    // CalculateCorrection must come first, because CalculateHeathingMulti8
+                    // CalculateCorrection must come first, because CalculateHeatingMulti8
                     // multiplies by the _p2 it writes.
                     CalculateCorrection(outdoorUnit);
-                    CalculateHeathingMulti8(outdoorUnit);
+                    CalculateHeatingMulti8(outdoorUnit);
                 }
             }
             else {
@@ -601,7 +601,7 @@ namespace RalviLin.Share {
         /// Multi-8 heating. Every table value, both the total and each room, is multiplied by the
         /// correction factor in _p2 and rounded to two decimals. _heating keeps the unscaled total.
         /// </summary>
-        private void CalculateHeathingMulti8(Entry outdoorUnit) {
+        private void CalculateHeatingMulti8(Entry outdoorUnit) {
             var heatings = Database.Load(outdoorUnit.GetStringValue("id") + "_Heating", key);
             Console.WriteLine("M8 start heating: " + key + " -- " + heatings.Count);
             if (heatings.Count > 0) {
@@ -636,27 +636,27 @@ namespace RalviLin.Share {
         private void CalculateCorrection(Entry outdoorUnit) {
             int percentage = Utils.GetInteger(outdoorUnit.GetStringValue("_p1"));
             bool between = true;
-            int between2 = 0;
+            int otherPercentage = 0;
             if ((percentage % 10) == 0) {
                 between = false;
             }
             else if (percentage > 100) {
                 // Above 100 this rounds up. For example, 123 gives 130, so _p2 = c100 + (c130 -
                 // c100) / 30 × 23.
-                between2 = (percentage / 10) * 10 + 10;
+                otherPercentage = (percentage / 10) * 10 + 10;
             }
             else {
                 // Below 100 this rounds down. For example, 87 gives 80, so _p2 = c100 + (c80 -
                 // c100) / -20 × -13.
-                between2 = (percentage / 10) * 10;
+                otherPercentage = (percentage / 10) * 10;
             }
 
             if (between) {
                 // The percentages used as keys must exist in corrections. Casting a missing
                 // Hashtable entry, which is null, to decimal throws.
                 decimal first = (decimal)corrections["100"];
-                decimal second = (decimal)corrections[between2.ToString()];
-                outdoorUnit.SetValue("_p2", ((((second - first) / ((decimal)between2 - (decimal)100)) * ((decimal)percentage - 100)) + first).ToString());
+                decimal second = (decimal)corrections[otherPercentage.ToString()];
+                outdoorUnit.SetValue("_p2", ((((second - first) / ((decimal)otherPercentage - (decimal)100)) * ((decimal)percentage - 100)) + first).ToString());
             }
             else {
                 Console.WriteLine("***Perc : " + percentage + " - " + corrections[percentage.ToString()]);

@@ -55,7 +55,7 @@ namespace RalviLin.Share
 
 		public void Repaint()
 		{
-			string n = "";
+			string photo = "";
 			if (Framework.Rooms [RoomID].SelectedModel == null) {
 				txtType.Text = RalviLin.Mobile.Translations.GetValue ("T118", "Select Type");
 				txtType.TextSize = Defaults.Font14;
@@ -72,7 +72,7 @@ namespace RalviLin.Share
 						if (Framework.Count == 2 && Framework.SelectedOutdoorModel.GetStringValue ("_utr").ToLower ().Equals ("true")) {
 							txtHeating.Text = "";
 							txtCooling.Text = "";
-							n = "utr";
+							photo = "utr";
 							txtTitle.Text = "UTR";
 							txtType.Text = "UTR-RTLA";
 							txtType.TextSize = 13;
@@ -83,7 +83,7 @@ namespace RalviLin.Share
 					if (Framework.Count == 2 && Framework.CalculatedOutdoorModel.GetStringValue ("_utr").ToLower ().Equals ("true")) {
 						txtHeating.Text = "";
 						txtCooling.Text = "";
-						n = "utr";
+						photo = "utr";
 						txtTitle.Text = "UTR";
 						txtType.Text = "UTR-RTLA";
 						txtType.TextSize = Defaults.Font13;
@@ -131,25 +131,25 @@ namespace RalviLin.Share
 
 				// Photo names are lowercased because they are looked up as drawable resource names
 				// below.
-				n = Framework.Rooms [RoomID].SelectedModel.GetStringValue ("photo").ToLower ();
+				photo = Framework.Rooms [RoomID].SelectedModel.GetStringValue ("photo").ToLower ();
 			}
-			string ro = Framework.Rooms [RoomID].Title;
+			string title = Framework.Rooms [RoomID].Title;
 			// A title still holding the default "Room N" text from the constructor, or an empty
 			// one, shows the translated placeholder prompt instead. The check is an ordinal
 			// substring match, so any title containing "Room 3" counts as default for the third
 			// room.
-			if (n.Equals ("utr")) {
+			if (photo.Equals ("utr")) {
 				// The UTR card keeps its "UTR" title.
-			} else if (ro.IndexOf ("Room " + (RoomID + 1).ToString (), StringComparison.Ordinal) >= 0 || ro.Equals ("")) {
+			} else if (title.IndexOf ("Room " + (RoomID + 1).ToString (), StringComparison.Ordinal) >= 0 || title.Equals ("")) {
 				txtTitle.Text = RalviLin.Mobile.Translations.GetValue ("T120", "Type room description here");
 			} else {
-				txtTitle.Text = ro;
+				txtTitle.Text = title;
 			}
-			// n is empty when there is no photo and no "utr" case, and the image is hidden.
+			// photo is empty when the model has none and no "utr" case applies; the image is then hidden.
 			// GetIdentifier returns 0 when no drawable has that name.
-			if (!n.Equals ("")) {
+			if (!photo.Equals ("")) {
 				imgImage.Visibility = ViewStates.Visible;
-				int resId = this.Resources.GetIdentifier ("drawable/" + n, null, this.Context.PackageName);
+				int resId = this.Resources.GetIdentifier ("drawable/" + photo, null, this.Context.PackageName);
 				imgImage.SetImageResource (resId);
 			} else {
 				imgImage.Visibility = ViewStates.Invisible;
@@ -173,10 +173,10 @@ namespace RalviLin.Share
 			txtEdit.LayoutParameters = parameters;
 			txtEdit.Id = RalviLin.Mobile.Utils.ID;
 
-			string ro = Framework.Rooms [RoomID].Title;
+			string title = Framework.Rooms [RoomID].Title;
 			// The same default-title test as in Repaint, so the editor opens empty rather than
 			// showing the generated "Room N" text.
-			txtEdit.Text = ro.IndexOf ("Room " + (RoomID + 1).ToString (), StringComparison.Ordinal) >= 0 ? "" : ro;
+			txtEdit.Text = title.IndexOf ("Room " + (RoomID + 1).ToString (), StringComparison.Ordinal) >= 0 ? "" : title;
 			txtEdit.SetMaxLines (1);
 			rel1.AddView (txtEdit);
 			txtEdit.Focusable = true;

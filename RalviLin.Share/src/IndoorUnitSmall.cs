@@ -300,20 +300,20 @@ namespace RalviLin.Share {
             width = width - this.GetPixels(10);
             // Scales the font with screen width against a 465 px reference, never going below min.
             // Example: 14 at a usable width of 930 px gives 28.
-            float my = fz * (float)width / 465;
-            if (my < min) {
-                my = min;
+            float size = fz * (float)width / 465;
+            if (size < min) {
+                size = min;
             }
-			System.Console.WriteLine("font: " + fz + " - " + my);
-			return my;
+			System.Console.WriteLine("font: " + fz + " - " + size);
+			return size;
         }
         private int CalcHeight(int pixels) {
             int width = this.Resources.DisplayMetrics.WidthPixels;
             width = width - this.GetPixels(10);
             // Same 465 px reference as FontSize, with no lower bound; the result is truncated to
             // int.
-            float my = (float)pixels * (float)width / 465;
-            return (int)my;
+            float height = (float)pixels * (float)width / 465;
+            return (int)height;
         }
     }
 }

@@ -68,8 +68,8 @@ namespace RalviLin.Share
 
 			// x1 and x2 bound the green band, which is 66% of width and centred. x3 is a tenth of
 			// that band. Example: width 300 gives green 198, x1 51, x2 249, x3 19.8.
-			float x1 = (GetWidth () - GetGreenWith ()) / 2f;
-			float x2 = GetWidth () - ((GetWidth () - GetGreenWith ()) / 2f);
+			float x1 = (GetWidth () - GetGreenWidth ()) / 2f;
+			float x2 = GetWidth () - ((GetWidth () - GetGreenWidth ()) / 2f);
 			float x3 = ((x2 - x1)) / 10;
 
 			Paint paintRed = new Paint ();
@@ -135,12 +135,12 @@ namespace RalviLin.Share
 		/// </summary>
 		public void Repaint (decimal min, decimal max, decimal value, string suffix)
 		{
-			decimal x1 = (decimal)(GetWidth () - GetGreenWith ()) / 2m;
-			decimal w = GetGreenWith ();
+			decimal x1 = (decimal)(GetWidth () - GetGreenWidth ()) / 2m;
+			decimal w = GetGreenWidth ();
 			decimal v = value;
 			// The distance to max comes from the raw value before clamping, so it can be negative
 			// when value exceeds max.
-			decimal va2 = (max - v);
+			decimal distanceToMax = (max - v);
 
 			if (v > max) {
 				v = max;
@@ -184,7 +184,7 @@ namespace RalviLin.Share
 				}
 			}
 			txtP1.Text = ((int)value) + suffix + sub;
-			txtP2.Text = ((int)(va2)) + suffix;
+			txtP2.Text = ((int)(distanceToMax)) + suffix;
 
 			needlePosition = (float)v;
 			Invalidate ();
@@ -192,7 +192,7 @@ namespace RalviLin.Share
 
 		public void Clear ()
 		{
-			int x1 = (int)((GetWidth () - GetGreenWith ()) / 2f);
+			int x1 = (int)((GetWidth () - GetGreenWidth ()) / 2f);
 
 			txtBTU1.Text = "";
 			txtBTU2.Text = "";
@@ -310,7 +310,7 @@ namespace RalviLin.Share
 			}
 
 			// The initial needle position is the left edge of the green band.
-			needlePosition = (GetWidth () - GetGreenWith ()) / 2f;
+			needlePosition = (GetWidth () - GetGreenWidth ()) / 2f;
 		}
 
 		private int GetPixels (int dps)
@@ -326,7 +326,7 @@ namespace RalviLin.Share
 			return width;
 		}
 
-		private int GetGreenWith ()
+		private int GetGreenWidth ()
 		{
 			float temp = width;						
 			temp = temp*0.66f;

@@ -285,8 +285,8 @@ namespace RalviLin.Share
 		/// </summary>
 		private void DrawNeedle(int val) {
 			if (outdoorUnit != null) {
-				bool invert = !outdoorUnit.GetStringValue("_m8").Equals ("true");
-				if (invert) {
+				bool indexScale = !outdoorUnit.GetStringValue("_m8").Equals ("true");
+				if (indexScale) {
 					int max = Utils.GetInteger (outdoorUnit.GetStringValue ("maxindex"));
 					int min = Utils.GetInteger (outdoorUnit.GetStringValue ("minindex"));
 					if (val == 9999) {
