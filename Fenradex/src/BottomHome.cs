@@ -59,7 +59,7 @@ namespace Fenradex
             this.SetBackgroundDrawable(this.Resources.GetDrawable(Resource.Drawable.bottombar));
             // Width -1 fills the parent; the fixed 44 dp height replaces the wrap-content height
             // given here.
-            RelativeLayout.LayoutParams relativeLayout = new RelativeLayout.LayoutParams(-1, -2);
+            RelativeLayout.LayoutParams relativeLayout = new RelativeLayout.LayoutParams(LayoutParams.MatchParent, LayoutParams.WrapContent);
             relativeLayout.Height = Utils.Dps(44);
             this.LayoutParameters = relativeLayout;
 
@@ -67,7 +67,7 @@ namespace Fenradex
             if (btnClear == null)
             {
                 btnClear = new Button(base.Context);
-                RelativeLayout.LayoutParams rparams = new RelativeLayout.LayoutParams(-2, -2);
+                RelativeLayout.LayoutParams rparams = new RelativeLayout.LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent);
                 rparams.AddRule(LayoutRules.CenterVertical);
                 rparams.LeftMargin = Utils.Dps(10);
                 btnClear.SetBackgroundDrawable(this.Resources.GetDrawable(Resource.Drawable.delete));
@@ -98,7 +98,7 @@ namespace Fenradex
             if (btnInfo == null)
             {
                 btnInfo = new Button(base.Context);
-                RelativeLayout.LayoutParams rparams2 = new RelativeLayout.LayoutParams(-2, -2);
+                RelativeLayout.LayoutParams rparams2 = new RelativeLayout.LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent);
                 rparams2.AddRule(LayoutRules.RightOf, btnClear.Id);
                 rparams2.AddRule(LayoutRules.CenterVertical);
                 rparams2.LeftMargin = Utils.Dps(10);
@@ -125,7 +125,7 @@ namespace Fenradex
             if (btnAbout == null)
             {
                 btnAbout = new Button(base.Context);
-                RelativeLayout.LayoutParams rparams3 = new RelativeLayout.LayoutParams(-2, -2);
+                RelativeLayout.LayoutParams rparams3 = new RelativeLayout.LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent);
                 rparams3.AddRule(LayoutRules.RightOf, btnInfo.Id);
                 rparams3.AddRule(LayoutRules.CenterVertical);
                 rparams3.LeftMargin = Utils.Dps(10);
@@ -152,7 +152,7 @@ namespace Fenradex
             if (btnSettings == null)
             {
                 btnSettings = new Button(base.Context);
-                RelativeLayout.LayoutParams rparams5 = new RelativeLayout.LayoutParams(-2, -2);
+                RelativeLayout.LayoutParams rparams5 = new RelativeLayout.LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent);
                 rparams5.AddRule(LayoutRules.RightOf, btnAbout.Id);
                 rparams5.AddRule(LayoutRules.CenterVertical);
                 rparams5.LeftMargin = Utils.Dps(10);
@@ -171,7 +171,7 @@ namespace Fenradex
             if (btnPDF == null)
             {
                 btnPDF = new Button(base.Context);
-                RelativeLayout.LayoutParams rparams6 = new RelativeLayout.LayoutParams(-2, -2);
+                RelativeLayout.LayoutParams rparams6 = new RelativeLayout.LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent);
                 rparams6.AddRule(LayoutRules.CenterVertical);
                 rparams6.AddRule(LayoutRules.AlignParentRight);
                 rparams6.LeftMargin = Utils.Dps(10);

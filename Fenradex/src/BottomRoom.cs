@@ -45,7 +45,7 @@ namespace Fenradex
         {
                                      
             this.SetBackgroundDrawable(this.Resources.GetDrawable(Resource.Drawable.bottombar));
-            RelativeLayout.LayoutParams relativeLayout = new RelativeLayout.LayoutParams(-1, -2);
+            RelativeLayout.LayoutParams relativeLayout = new RelativeLayout.LayoutParams(LayoutParams.MatchParent, LayoutParams.WrapContent);
             relativeLayout.Height = Utils.Dps(44);
             this.LayoutParameters = relativeLayout;
 
@@ -53,7 +53,7 @@ namespace Fenradex
             if (btnClear == null)
             {
                 btnClear = new Button(base.Context);
-                RelativeLayout.LayoutParams rparams = new RelativeLayout.LayoutParams(-2, -2);
+                RelativeLayout.LayoutParams rparams = new RelativeLayout.LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent);
                 rparams.AddRule(LayoutRules.CenterVertical);
                 rparams.LeftMargin = Utils.Dps(10);
                 btnClear.SetBackgroundDrawable(this.Resources.GetDrawable(Resource.Drawable.delete));
@@ -82,7 +82,7 @@ namespace Fenradex
             if (btnInfo == null)
             {
                 btnInfo = new Button(base.Context);
-                RelativeLayout.LayoutParams rparams2 = new RelativeLayout.LayoutParams(-2, -2);
+                RelativeLayout.LayoutParams rparams2 = new RelativeLayout.LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent);
                 // Depends on btnClear having been created and given its Id first.
                 rparams2.AddRule(LayoutRules.RightOf, btnClear.Id);
                 rparams2.AddRule(LayoutRules.CenterVertical);

@@ -53,7 +53,7 @@ namespace Fenradex
 
                         
             this.SetBackgroundColor(Android.Graphics.Color.Black);
-            RelativeLayout.LayoutParams relativeLayout = new RelativeLayout.LayoutParams(-1, -2);
+            RelativeLayout.LayoutParams relativeLayout = new RelativeLayout.LayoutParams(LayoutParams.MatchParent, LayoutParams.WrapContent);
             relativeLayout.Height = Utils.Dps(44);
             this.LayoutParameters = relativeLayout;
 
@@ -61,7 +61,7 @@ namespace Fenradex
             if (btnHome == null)
             {
                 btnHome = new Button(base.Context);
-                RelativeLayout.LayoutParams rparams = new RelativeLayout.LayoutParams(-2, -2);
+                RelativeLayout.LayoutParams rparams = new RelativeLayout.LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent);
                 rparams.AddRule(LayoutRules.CenterVertical);  
                 rparams.AddRule(LayoutRules.AlignParentLeft);
                 rparams.LeftMargin = Utils.Dps(10);

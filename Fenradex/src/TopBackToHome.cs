@@ -75,7 +75,7 @@ namespace Fenradex
 
                         
             this.SetBackgroundColor(Android.Graphics.Color.Black);
-            RelativeLayout.LayoutParams relativeLayout = new RelativeLayout.LayoutParams(-1, -2);
+            RelativeLayout.LayoutParams relativeLayout = new RelativeLayout.LayoutParams(LayoutParams.MatchParent, LayoutParams.WrapContent);
             relativeLayout.Height = Utils.Dps(44);
             this.LayoutParameters = relativeLayout;
 
@@ -83,7 +83,7 @@ namespace Fenradex
             if (btnHome == null)
             {
                 btnHome = new Button(base.Context);
-                RelativeLayout.LayoutParams rparams = new RelativeLayout.LayoutParams(-2, -2);
+                RelativeLayout.LayoutParams rparams = new RelativeLayout.LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent);
                 rparams.AddRule(LayoutRules.CenterVertical);                
                 rparams.LeftMargin = Utils.Dps(10);
                 btnHome.SetBackgroundDrawable(this.Resources.GetDrawable(Resource.Drawable.home));              
@@ -104,7 +104,7 @@ namespace Fenradex
             if (btnExtra == null)
             {
                 btnExtra = new Button(base.Context);
-                RelativeLayout.LayoutParams rparams3 = new RelativeLayout.LayoutParams(-2, -2);
+                RelativeLayout.LayoutParams rparams3 = new RelativeLayout.LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent);
                 rparams3.AddRule(LayoutRules.CenterVertical);
                 rparams3.AddRule(LayoutRules.AlignParentRight);
                 // Right margin, not left, since the button is anchored to the right edge.

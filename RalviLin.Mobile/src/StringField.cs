@@ -132,16 +132,16 @@ namespace RalviLin.Mobile
 				// (-2), which therefore puts the label on its own full-width row. A value of 0
 				// sizes the label to its text beside the field. A positive value is a fixed width
 				// in pixels.
-				if (labelWidth < (int)LayoutParams.MatchParent)
+				if (labelWidth < LayoutParams.MatchParent)
 				{
-					labelWidth = (int)LayoutParams.MatchParent;
+					labelWidth = LayoutParams.MatchParent;
 				}
 
 				LayoutParams par;
 
 				switch (labelWidth)
 				{
-					case (int)LayoutParams.MatchParent:
+					case LayoutParams.MatchParent:
 						par = new LayoutParams(LayoutParams.MatchParent, LayoutParams.WrapContent);
 						par.AddRule(LayoutRules.AlignParentTop);
 						par.BottomMargin = margin;
@@ -250,16 +250,16 @@ namespace RalviLin.Mobile
 			{
 				fieldWidth = value;
 
-				if (fieldWidth < (int)LayoutParams.MatchParent)
+				if (fieldWidth < LayoutParams.MatchParent)
 				{
-					fieldWidth = (int)LayoutParams.MatchParent;
+					fieldWidth = LayoutParams.MatchParent;
 				}
 
 				LayoutParams par;
 
 				switch (fieldWidth)
 				{
-					case (int)LayoutParams.MatchParent:
+					case LayoutParams.MatchParent:
 						par = new LayoutParams(LayoutParams.MatchParent, LayoutParams.WrapContent);
 						par.AddRule(LayoutRules.Below, txtlabel.Id);
 						editfield.LayoutParameters = par;
@@ -358,14 +358,14 @@ namespace RalviLin.Mobile
 			{
 				suffixWidth = value;
 
-				if (suffixWidth < (int)LayoutParams.MatchParent)
+				if (suffixWidth < LayoutParams.MatchParent)
 				{
-					suffixWidth = (int)LayoutParams.MatchParent;
+					suffixWidth = LayoutParams.MatchParent;
 				}
 				LayoutParams par;
 				switch (suffixWidth)
 				{
-					case (int)LayoutParams.MatchParent:
+					case LayoutParams.MatchParent:
 						par = new LayoutParams(LayoutParams.MatchParent, LayoutParams.WrapContent);
 						par.AddRule(LayoutRules.Below, editfield.Id);
 						txtsuffix.LayoutParameters = par;

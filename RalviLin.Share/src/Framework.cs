@@ -236,7 +236,7 @@ namespace RalviLin.Share {
                 OutdoorUnits[i].SetValue("_p2", OutdoorUnits[i].GetStringValue("maxindex"));
 
                 // This one unit has its mincon and minindex written back into its own entry on
-                // every pass, depending on the current room count. The check at 243 then reads the
+                // every pass, depending on the current room count. The check below then reads the
                 // adjusted limits.
                 if (OutdoorUnits[i].GetStringValue("id").ToLower().Equals("msa030riy4")) {
                     if (Count == 2) {
@@ -403,7 +403,7 @@ namespace RalviLin.Share {
             // The value is rounded to two decimals before scaling, so perc is always a whole
             // percentage with no further truncation.
             int perc = (int)(decimal.Round(rawPerc, 2) * 100);
-            outdoorUnit.SetValue("_p1", (int)(decimal.Round(rawPerc, 2) * 100));
+            outdoorUnit.SetValue("_p1", perc);
 
             var color = "yellow";
             var cap = "under-cap";
@@ -656,7 +656,7 @@ namespace RalviLin.Share {
                 // Hashtable entry, which is null, to decimal throws.
                 decimal first = (decimal)corrections["100"];
                 decimal second = (decimal)corrections[otherPercentage.ToString()];
-                outdoorUnit.SetValue("_p2", ((((second - first) / ((decimal)otherPercentage - (decimal)100)) * ((decimal)percentage - 100)) + first).ToString());
+                outdoorUnit.SetValue("_p2", ((((second - first) / (otherPercentage - 100)) * (percentage - 100)) + first).ToString());
             }
             else {
                 Console.WriteLine("***Perc : " + percentage + " - " + corrections[percentage.ToString()]);

@@ -405,14 +405,12 @@ namespace RalviLin.Share
 
 		private int ThisWidth()
 		{
-			int width = Width;
-			return width;
+			return Width;
 		}
 
 		private int ThisHeight()
 		{
-			int width = Height;
-			return width;
+			return Height;
 		}
 
 		private int CalcHeight(int pixels)
@@ -421,7 +419,7 @@ namespace RalviLin.Share
 			screenWidth -= GetPixels (10);
 			// Heights scale with screen width against a 465-unit reference width. On a 1080 px
 			// screen at density 3, 40 gives 40 × 1050 / 465 ≈ 90 px.
-			float div = (float)pixels * (float)screenWidth / (float)465;
+			float div = (float)pixels * screenWidth / 465f;
 			return (int)div;
 		}
 

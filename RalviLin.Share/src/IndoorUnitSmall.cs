@@ -300,7 +300,7 @@ namespace RalviLin.Share {
             width = width - this.GetPixels(10);
             // Scales the font with screen width against a 465 px reference, never going below min.
             // Example: 14 at a usable width of 930 px gives 28.
-            float size = fz * (float)width / 465;
+            float size = fz * width / 465;
             if (size < min) {
                 size = min;
             }
@@ -312,7 +312,7 @@ namespace RalviLin.Share {
             width = width - this.GetPixels(10);
             // Same 465 px reference as FontSize, with no lower bound; the result is truncated to
             // int.
-            float height = (float)pixels * (float)width / 465;
+            float height = (float)pixels * width / 465;
             return (int)height;
         }
     }

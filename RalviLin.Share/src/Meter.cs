@@ -97,7 +97,7 @@ namespace RalviLin.Share
 			// Nine inner ticks split the green band into tenths. The middle tick (i == 5) is drawn
 			// as tall and thick as the band edges.
 			for (int i = 1; i < 10; i++) {
-				float tempX2 = (float)(x1 + (x3 * i));
+				float tempX2 = x1 + (x3 * i);
 				if (i == 5) {
 					paint.StrokeWidth = 2;
 					canvas.DrawLine (tempX2, START_HEIGHT + GREEN_HEIGHT - 15, tempX2, START_HEIGHT + GREEN_HEIGHT, paint);
@@ -223,7 +223,7 @@ namespace RalviLin.Share
 				paramsTxt.AddRule (LayoutRules.AlignParentLeft);
 				txtBTU1.SetBackgroundColor (Android.Graphics.Color.Transparent);
 				txtBTU1.SetTextColor (Android.Graphics.Color.Black);
-				txtBTU1.TextSize = (float)Defaults.Font12;
+				txtBTU1.TextSize = Defaults.Font12;
 				txtBTU1.SetHeight (CalcHeight (24));
 				txtBTU1.SetPadding (GetPixels (5), 0, 0, 0);
 				txtBTU1.LayoutParameters = paramsTxt;
@@ -240,7 +240,7 @@ namespace RalviLin.Share
 				paramsTxt.AddRule (LayoutRules.AlignParentRight);
 				txtBTU2.SetBackgroundColor (Android.Graphics.Color.Transparent);
 				txtBTU2.SetTextColor (Android.Graphics.Color.Black);
-				txtBTU2.TextSize = (float)Defaults.Font12;
+				txtBTU2.TextSize = Defaults.Font12;
 				txtBTU2.SetHeight (GetPixels (24));
 				txtBTU2.SetPadding (0, 0, GetPixels (5), 0);
 				txtBTU2.LayoutParameters = paramsTxt;
@@ -273,7 +273,7 @@ namespace RalviLin.Share
 				paramsTxt.AddRule (LayoutRules.AlignParentLeft);
 				txtP1.SetBackgroundColor (Android.Graphics.Color.Transparent);
 				txtP1.SetTextColor (Android.Graphics.Color.Black);
-				txtP1.TextSize = (float)Defaults.Font12;
+				txtP1.TextSize = Defaults.Font12;
 				txtP1.SetHeight (CalcHeight (24));
 				txtP1.SetPadding (GetPixels (5), 0, 0, 0);
 				txtP1.LayoutParameters = paramsTxt;
@@ -290,7 +290,7 @@ namespace RalviLin.Share
 				paramsTxt.AddRule (LayoutRules.AlignParentRight);
 				txtP2.SetBackgroundColor (Android.Graphics.Color.Transparent);
 				txtP2.SetTextColor (Android.Graphics.Color.Black);
-				txtP2.TextSize = ((float)Defaults.Font12);
+				txtP2.TextSize = Defaults.Font12;
 				txtP2.SetPadding (0, 0, GetPixels (5), 0);
 				txtP2.LayoutParameters = paramsTxt;
 				txtP2.Text = "";
@@ -328,9 +328,7 @@ namespace RalviLin.Share
 
 		private int GetGreenWidth ()
 		{
-			float temp = width;						
-			temp = temp*0.66f;
-			return (int)temp;
+			return (int)(width * 0.66f);
 		}
 
 		private int ThisWidth ()

@@ -48,7 +48,7 @@ namespace RalviLin.Share
         private void Paint()
         {
             this.SetBackgroundColor(Defaults.BackColor);
-            Android.Widget.RelativeLayout.LayoutParams lp = new Android.Widget.RelativeLayout.LayoutParams(-2, -2);
+            Android.Widget.RelativeLayout.LayoutParams lp = new Android.Widget.RelativeLayout.LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent);
             lp.TopMargin = GetPixels(10);
             lp.Width = GetWidth();
             lp.Height = CalcHeight(50);
@@ -61,7 +61,7 @@ namespace RalviLin.Share
             if (txtTitle == null)
             {
                 txtTitle = new Android.Widget.TextView(Context);
-                Android.Widget.RelativeLayout.LayoutParams lpTitle = new Android.Widget.RelativeLayout.LayoutParams(-2, -2);
+                Android.Widget.RelativeLayout.LayoutParams lpTitle = new Android.Widget.RelativeLayout.LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent);
                 lpTitle.AddRule(Android.Widget.LayoutRules.CenterInParent);
                 lpTitle.AddRule(Android.Widget.LayoutRules.CenterVertical);
                 
@@ -82,7 +82,7 @@ namespace RalviLin.Share
             if (btnPrevious == null)
             {
                 btnPrevious = new Android.Widget.Button(Context);
-                Android.Widget.RelativeLayout.LayoutParams lpPrevious = new Android.Widget.RelativeLayout.LayoutParams(-2, -2);
+                Android.Widget.RelativeLayout.LayoutParams lpPrevious = new Android.Widget.RelativeLayout.LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent);
                 lpPrevious.AddRule(Android.Widget.LayoutRules.CenterVertical);
                 lpPrevious.AddRule(Android.Widget.LayoutRules.AlignParentLeft);
                 lpPrevious.LeftMargin = GetPixels(10);
@@ -99,7 +99,7 @@ namespace RalviLin.Share
             if (btnNext == null)
             {
                 btnNext = new Android.Widget.Button(Context);
-                Android.Widget.RelativeLayout.LayoutParams lpNext = new Android.Widget.RelativeLayout.LayoutParams(-2, -2);
+                Android.Widget.RelativeLayout.LayoutParams lpNext = new Android.Widget.RelativeLayout.LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent);
                 lpNext.AddRule(Android.Widget.LayoutRules.CenterVertical);
                 lpNext.AddRule(Android.Widget.LayoutRules.AlignParentRight);
                 lpNext.RightMargin = GetPixels(10);
@@ -148,7 +148,7 @@ namespace RalviLin.Share
             deviceWidth -= this.GetPixels(10);
             // Scales a height given for a 465 px wide header to the real header width; at 1080 px
             // and density 3, 50 becomes 50 * 1050 / 465 = 112 px.
-            float calcHeight = ((float)pixels * (float)((float)deviceWidth / 465));
+            float calcHeight = pixels * ((float)deviceWidth / 465);
             return (int)calcHeight;
         }
     }

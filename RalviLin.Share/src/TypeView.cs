@@ -73,7 +73,7 @@ namespace RalviLin.Share
         private void Paint()
         {
             this.SetBackgroundColor(Defaults.BackColor);
-            Android.Widget.RelativeLayout.LayoutParams lp = new Android.Widget.RelativeLayout.LayoutParams(-2, -2);
+            Android.Widget.RelativeLayout.LayoutParams lp = new Android.Widget.RelativeLayout.LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent);
             lp.TopMargin = GetPixels(10);
             lp.Width = GetWidth();
 
@@ -114,7 +114,7 @@ namespace RalviLin.Share
             if (txtTitle == null)
             {
                 txtTitle = new Android.Widget.TextView(Context);
-                Android.Widget.RelativeLayout.LayoutParams lpTitle = new Android.Widget.RelativeLayout.LayoutParams(-1, -2);
+                Android.Widget.RelativeLayout.LayoutParams lpTitle = new Android.Widget.RelativeLayout.LayoutParams(LayoutParams.MatchParent, LayoutParams.WrapContent);
                 
                 txtTitle.SetBackgroundColor(Defaults.ShadowColor);
                 txtTitle.SetTextColor(Android.Graphics.Color.White);
@@ -130,7 +130,7 @@ namespace RalviLin.Share
             if (txtDesc == null)
             {
                 txtDesc = new Android.Widget.TextView(Context);
-                Android.Widget.RelativeLayout.LayoutParams lpDesc = new Android.Widget.RelativeLayout.LayoutParams(-1, -2);
+                Android.Widget.RelativeLayout.LayoutParams lpDesc = new Android.Widget.RelativeLayout.LayoutParams(LayoutParams.MatchParent, LayoutParams.WrapContent);
                 lpDesc.AddRule(Android.Widget.LayoutRules.Below, txtTitle.Id);
                 lpDesc.BottomMargin = GetPixels(10);
                 
@@ -148,7 +148,7 @@ namespace RalviLin.Share
             if (imgImage == null)
             {
                 imgImage = new Android.Widget.ImageView(Context);
-                Android.Widget.RelativeLayout.LayoutParams lpImage = new Android.Widget.RelativeLayout.LayoutParams(-1, -2);
+                Android.Widget.RelativeLayout.LayoutParams lpImage = new Android.Widget.RelativeLayout.LayoutParams(LayoutParams.MatchParent, LayoutParams.WrapContent);
                 lpImage.AddRule(Android.Widget.LayoutRules.Below, txtDesc.Id);
                 lpImage.AddRule(Android.Widget.LayoutRules.CenterHorizontal);
                 // The picture takes 80% of the tile width.
@@ -206,7 +206,7 @@ namespace RalviLin.Share
         {
             int deviceWidth = Resources.DisplayMetrics.WidthPixels;
             deviceWidth -= this.GetPixels(10);
-            float calcHeight = ((float)pixels * (float)((float)deviceWidth / 465));
+            float calcHeight = pixels * ((float)deviceWidth / 465);
             return (int)calcHeight;
         }
     }
