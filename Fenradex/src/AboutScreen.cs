@@ -70,7 +70,7 @@ namespace Fenradex
 		/// </summary>
 		private void PaintBody()
 		{			
-			int padLeft = GetPixels (10);
+			int margin = GetPixels (10);
 			
 			ScrollView scrollView = new ScrollView (this);
 			RelativeLayout.LayoutParams scrollLayout = new RelativeLayout.LayoutParams (RelativeLayout.LayoutParams.MatchParent, RelativeLayout.LayoutParams.WrapContent);
@@ -88,10 +88,10 @@ namespace Fenradex
 			
 			TextView title1 = new TextView (this);				
 			RelativeLayout.LayoutParams title1Layout = new RelativeLayout.LayoutParams (RelativeLayout.LayoutParams.MatchParent, RelativeLayout.LayoutParams.WrapContent);
-			title1Layout.RightMargin = padLeft;
-			title1Layout.LeftMargin = padLeft;
-			title1Layout.BottomMargin = padLeft;
-			title1Layout.TopMargin = padLeft;
+			title1Layout.RightMargin = margin;
+			title1Layout.LeftMargin = margin;
+			title1Layout.BottomMargin = margin;
+			title1Layout.TopMargin = margin;
 			title1.SetBackgroundColor (Color.Transparent);
 			title1.SetTextColor (Defaults.ShadowColor);
 			title1.TextSize = Defaults.Font16;
@@ -105,9 +105,9 @@ namespace Fenradex
 			// sharing one object would move every view to the last rules set.
 			title1Layout = new RelativeLayout.LayoutParams (RelativeLayout.LayoutParams.MatchParent, RelativeLayout.LayoutParams.WrapContent);
 			title1Layout.AddRule (LayoutRules.Below, title1.Id);
-			title1Layout.RightMargin = padLeft;
-			title1Layout.LeftMargin = padLeft;
-			title1Layout.BottomMargin = padLeft;
+			title1Layout.RightMargin = margin;
+			title1Layout.LeftMargin = margin;
+			title1Layout.BottomMargin = margin;
 			text1.SetBackgroundColor (Color.Transparent);
 			text1.SetTextColor (Defaults.ShadowColor);
 			text1.TextSize = Defaults.Font16;
@@ -119,9 +119,9 @@ namespace Fenradex
 			TextView title2 = new TextView (this);				
 			title1Layout = new RelativeLayout.LayoutParams (RelativeLayout.LayoutParams.MatchParent, RelativeLayout.LayoutParams.WrapContent);
 			title1Layout.AddRule (LayoutRules.Below, text1.Id);
-			title1Layout.RightMargin = padLeft;
-			title1Layout.LeftMargin = padLeft;
-			title1Layout.BottomMargin = padLeft;
+			title1Layout.RightMargin = margin;
+			title1Layout.LeftMargin = margin;
+			title1Layout.BottomMargin = margin;
 			title2.SetBackgroundColor (Color.Transparent);
 			title2.SetTextColor (Defaults.ShadowColor);
 			title2.TextSize = Defaults.Font16;
@@ -133,8 +133,8 @@ namespace Fenradex
 			TextView text2 = new TextView (this);
 			title1Layout = new RelativeLayout.LayoutParams (RelativeLayout.LayoutParams.MatchParent, RelativeLayout.LayoutParams.WrapContent);
 			title1Layout.AddRule (LayoutRules.Below, title2.Id);
-			title1Layout.RightMargin = padLeft;
-			title1Layout.LeftMargin = padLeft;
+			title1Layout.RightMargin = margin;
+			title1Layout.LeftMargin = margin;
 			text2.SetBackgroundColor (Color.Transparent);
 			text2.SetTextColor (Defaults.ShadowColor);
 			text2.TextSize = Defaults.Font16;
@@ -149,9 +149,9 @@ namespace Fenradex
 			// Aligns its right edge with text2; together with the fill width and the margins this
 			// sets where title3 lies.
 			title1Layout.AddRule (LayoutRules.AlignRight, text2.Id);
-           	title1Layout.RightMargin = padLeft;
-			title1Layout.LeftMargin = padLeft;
-			title1Layout.BottomMargin = padLeft;
+           	title1Layout.RightMargin = margin;
+			title1Layout.LeftMargin = margin;
+			title1Layout.BottomMargin = margin;
 			title3.SetBackgroundColor (Color.Transparent);
 			title3.SetTextColor (Defaults.FenradexColor);
 			title3.TextSize = Defaults.Font16;

@@ -144,9 +144,9 @@ namespace Fenradex
 				// screen.
 				fldProject.LabelWidth = -1;
 				fldProject.LabelTextColor = color;
-				(fldProject as StringField).LabelFontSize = labelFontSize;
+				fldProject.LabelFontSize = labelFontSize;
 				fldProject.FieldWidth = -1;
-				(fldProject as StringField).FieldFontSize = fieldFontSize;
+				fldProject.FieldFontSize = fieldFontSize;
 				fldProject.SuffixWidth = 0;
 				fldProject.FieldHeight = height;
 				
@@ -165,10 +165,10 @@ namespace Fenradex
 				fldCustomer.LayoutParameters = par;
 				fldCustomer.LabelWidth = -1;
 				fldCustomer.LabelTextColor = color;
-				(fldCustomer as StringField).LabelFontSize = labelFontSize;
+				fldCustomer.LabelFontSize = labelFontSize;
 				fldCustomer.FieldWidth = -1;
 				fldCustomer.FieldHeight = height;
-				(fldCustomer as StringField).FieldFontSize = fieldFontSize;
+				fldCustomer.FieldFontSize = fieldFontSize;
 				fldCustomer.SuffixWidth = 0;
 				
 				background.AddView(fldCustomer);
@@ -184,9 +184,9 @@ namespace Fenradex
 				fldCustomerTel.LayoutParameters = par;
 				fldCustomerTel.LabelWidth = -1;
 				fldCustomerTel.LabelTextColor = color;
-				(fldCustomerTel as StringField).LabelFontSize = labelFontSize;
+				fldCustomerTel.LabelFontSize = labelFontSize;
 				fldCustomerTel.FieldWidth = -1;
-				(fldCustomerTel as StringField).FieldFontSize = fieldFontSize;
+				fldCustomerTel.FieldFontSize = fieldFontSize;
 				fldCustomerTel.FieldHeight = height;
 				fldCustomerTel.SuffixWidth = 0;
 				
@@ -206,9 +206,9 @@ namespace Fenradex
 				fldRemarks.LayoutParameters = par;
 				fldRemarks.LabelWidth = -1;
 				fldRemarks.LabelTextColor = color;
-				(fldRemarks as StringField).LabelFontSize = labelFontSize;
+				fldRemarks.LabelFontSize = labelFontSize;
 				fldRemarks.FieldWidth = -1;
-				(fldRemarks as StringField).FieldFontSize = fieldFontSize;
+				fldRemarks.FieldFontSize = fieldFontSize;
 				fldRemarks.SuffixWidth = 0;
 				fldRemarks.FieldLines = false;
 				// The remarks field is 100 dp tall, against 40 dp for the single-line fields.
@@ -260,7 +260,7 @@ namespace Fenradex
 						alert.SetTitle(Translations.GetValue ("T147", "PDF send"));
 						alert.SetMessage(Translations.GetValue ("T148", "A PDF is send to your email address\n"));
 						// The screen closes only when the dialog is confirmed.
-						alert.SetPositiveButton(Translations.GetValue ("T102", "Ok"), delegate(object param0, DialogClickEventArgs param1) {
+						alert.SetPositiveButton(Translations.GetValue ("T102", "Ok"), delegate(object sender, DialogClickEventArgs e) {
         					this.Finish();
     					});
 						alert.Show();

@@ -339,7 +339,7 @@ namespace RalviLin.Share
 			w = w - GetPixels (10);
 			// Scales a height given for a 465 px-wide layout to this screen, never below min; e.g.
 			// 100 on a 930 px width gives 200.
-			float h = (float)pixels * (float)w / 465f;
+			float h = (float)pixels * w / 465f;
 			if (h < min) {
 				h = min;
 			}

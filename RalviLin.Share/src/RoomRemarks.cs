@@ -67,17 +67,17 @@ namespace RalviLin.Share
 		/// outdoor model is checked before a calculated one.
 		/// </summary>
 		public void Repaint() {
-			string room = this.Framework.Rooms [RoomID].Remarks;
+			string remarks = this.Framework.Rooms [RoomID].Remarks;
 			canEdit = true;
 			if (this.Framework.Rooms [RoomID].SelectedModel == null) {
 				if (this.Framework.SelectedOutdoorModel != null) {
 					if (this.Framework.SelectedOutdoorModel.GetStringValue ("id").ToLower().Equals ("msa030riy4") && RoomID == 2 && this.Framework.Count == 2 && this.Framework.SelectedOutdoorModel.GetStringValue ("_utr").ToLower().Equals ("true")) {
-						room = Mobile.Translations.GetValue ("T234", "UTR-RTLA");
+						remarks = Mobile.Translations.GetValue ("T234", "UTR-RTLA");
 						canEdit = false;
 					}
 				} else if (this.Framework.CalculatedOutdoorModel != null) {
 					if (this.Framework.CalculatedOutdoorModel.GetStringValue ("id").ToLower().Equals ("msa030riy4") && RoomID == 2 && this.Framework.Count == 2 && this.Framework.CalculatedOutdoorModel.GetStringValue ("_utr").ToLower().Equals ("true")) {
-						room = Mobile.Translations.GetValue ("T234", "UTR-RTLA");
+						remarks = Mobile.Translations.GetValue ("T234", "UTR-RTLA");
 						canEdit = false;
 					}
 				}
@@ -86,11 +86,11 @@ namespace RalviLin.Share
 			// Disabled text can't be typed into, and canEdit also stops AfterTextChanged from
 			// writing the fixed text back into the room's remarks.
 			txtText.Enabled = canEdit;
-			if (string.IsNullOrEmpty (room)) {
+			if (string.IsNullOrEmpty (remarks)) {
 				txtLabel.Text = Label;
 				txtText.Text = "";
 			} else {
-				txtText.Text = room;
+				txtText.Text = remarks;
 				txtLabel.Text = "";
 			}
 			// The cursor shows only after a tap on the text, set in its Click handler.
@@ -188,7 +188,7 @@ namespace RalviLin.Share
 			w = w - GetPixels (10);
 			// Heights are given for a 465 px-wide layout and scaled to the screen, e.g. 100 on a
 			// 700 px width gives 150.
-			float h = (float)pixels * (float)w / 465f;
+			float h = (float)pixels * w / 465f;
 			return (int)h;
 		}
 	}
